@@ -1,0 +1,15 @@
+/*
+ * Defines a grid cell's selection state and a bool-returning number-selection callback.
+ */
+using UnityEngine;
+using UnityEngine.UI;
+namespace BingoTime
+{
+    public enum ItemState : int
+    {
+        UnSelected = 0,
+        Selected = 1,
+    }
+
+    public delegate bool OnSelecdNumber(int number);
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Whether the player or auto mode operates the game, or neither.
+/// </summary>
+public enum GameOpretionState : int
+{
+    Player = 0,
+    Auto = 1,
+    None = 2,
+}

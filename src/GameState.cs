@@ -1,0 +1,12 @@
+/// <summary>
+/// Slot round states, numbered from Scrolling at 0 to None at 5.
+/// </summary>
+public enum GameState : int
+{
+	Scrolling = 0,
+	Idle = 1,
+	ShowReward = 2,
+	SmallGame = 3,
+	ShowOtherSaemCountReward = 4,
+	None = 5,
+}

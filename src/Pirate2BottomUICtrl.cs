@@ -1,0 +1,28 @@
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+public class Pirate2BottomUICtrl : PrivateBottomUICtrl {
+
+
+    protected override void OnClickSpinBtn() {
+        if(PriteSlotPlayerDataMannager.gameState != GameState.Idle &&
+            PriteSlotPlayerDataMannager.gameState != GameState.ShowOtherSaemCountReward &&
+            PriteSlotPlayerDataMannager.slotsMachineState!=SlotsMachineState.None &&
+           !PriteSlotPlayerDataMannager.isReSlotReScroll) {
+            SlotsMachineCtrl.instance.StartScrollLine();
+        }
+    }
+
+
+    protected override void OnAutoSpinFinish() {
+        PriteSlotPlayerDataMannager.autoIsMaxBet = false;
+        if (PriteSlotPlayerDataMannager.gameState != GameState.Idle&&!PriteSlotPlayerDataMannager.isReSlotReScroll) {
+            Interactable(true);
+        }
+        m_AutoTimes.SetActive(false);
+        m_AutoSpinBtn.interactable = true;
+    }
+    
+
+}
