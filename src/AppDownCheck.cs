@@ -5,6 +5,8 @@ using MiniJSON;
 using LitJson;
 using System.Security.Cryptography;
 
+// A stale copy of AppItemState: callers use src/AppItemState.cs, so this one stays out of the build.
+#if false
 public enum AppItemState
 {
     none,
@@ -13,6 +15,7 @@ public enum AppItemState
     Download,
     NoInstalledAndNoDown,
 }
+#endif
 
 public class AppItem
 {

@@ -326,7 +326,7 @@ public class BuyCoinAndDiamonShopUICtrl : MonoBehaviour
     /// 打开界面的统一入口
     /// type 1金币 2钻石
     /// </summary>
-    public static void Show(int type,UnityAction<int> onBuyCallback)
+    public static void Show(int type,UnityAction<int> onBuyCallback = null)
     {
         // The callback is assigned only to the event that matches type, so a coin shop's callback
         // never fires for diamond purchases.

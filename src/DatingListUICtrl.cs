@@ -276,7 +276,7 @@ public class DaTingPlayerLevelCtrl : MonoBehaviour
     {
         bool isUnLock = PlayerGlobalData.PlayerCurrentLevel >= PlayerGlobalData.GetUnlockLevel(level);
 
-        levelItem.GetChild(0).gameObject.SetActive(false);    
+        levelItem.GetChild(0).gameObject.SetActive(!isUnLock);
     }
 
     void AddPage()

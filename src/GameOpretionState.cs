@@ -6,4 +6,5 @@ public enum GameOpretionState : int
     Player = 0,
     Auto = 1,
     None = 2,
+    BaseSpin = Player, Noraml = Player, // the bottom bars' names for Player
 }

@@ -9,4 +9,5 @@ public enum GameState : int
 	SmallGame = 3,
 	ShowOtherSaemCountReward = 4,
 	None = 5,
+	NoStart = None, LightAllItem = None, DoubleGame = None, // the bottom bars' names for None
 }

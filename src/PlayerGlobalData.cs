@@ -431,7 +431,7 @@ public class PlayerGlobalData : MonoBehaviour
     return text;
 }
 
-    public static  string GetGetMonoyStringByOther(long data,int rate)
+    public static  string GetGetMonoyStringByOther(long data,int rate = 100)
 {
 	// Divides by rate and joins the grouped integer part with two fraction digits; for example,
 	// 123456 with rate 100 gives "1,234" + ".56".

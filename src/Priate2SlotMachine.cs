@@ -155,13 +155,13 @@ public class Priate2SlotMachine : SlotsMachineCtrl {
             if(PriteSlotPlayerDataMannager.playerNowSingleWinCount >= PriteSlotPlayerDataMannager.perBit * PriteSlotPlayerDataMannager.perBitTimes * PriteSlotPlayerDataMannager.bigJiangBitTime) {
                 PriteSlotPlayerDataMannager.lastGetBigRewardTime = PriteSlotPlayerDataMannager.playerNowSpinTime;
             }
-            onSlotScrollFinish();
+            onSlotScrollFinish.Invoke();
         }
         else {
             CheckOtherReward();
             PriteSlotPlayerDataMannager.isReSlotReScroll = false;
-            onSLotsFinishSpin();
-            onSlotScrollFinish();
+            onSLotsFinishSpin.Invoke();
+            onSlotScrollFinish.Invoke();
         }
     }
 
@@ -186,7 +186,7 @@ public class Priate2SlotMachine : SlotsMachineCtrl {
         }
         PriteSlotPlayerDataMannager.gameOpretionSate = GameOpretionState.Auto;
         PriteSlotPlayerDataMannager.autoSpinTime = times;
-        onAutoSpinStart();
+        onAutoSpinStart.Invoke();
         StartScrollLine();
     }
 
@@ -218,7 +218,7 @@ public class Priate2SlotMachine : SlotsMachineCtrl {
             }
         }
         if (PriteSlotPlayerDataMannager.gameOpretionSate == GameOpretionState.Auto) {
-            onAutoSpinReSpin();
+            onAutoSpinReSpin.Invoke();
         }
 
         TopBarCtrl.instance.InitTopBarData();
@@ -282,14 +282,14 @@ public class Priate2SlotMachine : SlotsMachineCtrl {
                     PriteSlotPlayerDataMannager.slotFreeSpinTime--;
                     if (PriteSlotPlayerDataMannager.slotFreeSpinTime < 1) {
                         PriteSlotPlayerDataMannager.slotsMachineState = SlotsMachineState.None;
-                        onSLotFreeFinish();
+                        onSLotFreeFinish.Invoke();
                     }
                 }
                 if (PriteSlotPlayerDataMannager.gameOpretionSate == GameOpretionState.Auto) {
                     PriteSlotPlayerDataMannager.autoSpinTime--;
                     if (PriteSlotPlayerDataMannager.autoSpinTime < 1) {
                         PriteSlotPlayerDataMannager.gameOpretionSate = GameOpretionState.Player;
-                        onAutoSpinFinish();
+                        onAutoSpinFinish.Invoke();
                     }
                     else {
                         StartScrollLine();

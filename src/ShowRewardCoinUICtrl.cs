@@ -82,7 +82,7 @@ public class ShowRewardCoinUICtrl : MonoBehaviour
 		}, m_OpenUIUseTime);
     }
 
-    public static void ShowRewardCoin(int count,UnityAction callback)
+    public static void ShowRewardCoin(int count,UnityAction callback = null)
     {
         SingleObject<UIManager>.instance.OpenUI(UIType.ShowRewardCoinUI,null,(obj)=> 
             {

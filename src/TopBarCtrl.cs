@@ -236,7 +236,7 @@ public class TopBarCtrl : MonoBehaviour {
     /// </summary>
     /// <param name="addNumber">Add number.</param>
     /// <param name="time">Time.</param>
-    public void LerpAddCoin(int addNumber, float time) {
+    public void LerpAddCoin(int addNumber, float time = 1f) {
         float startNumber = PlayerGlobalData.PlayerCoinCount;
         PlayerGlobalData.PlayerCoinCount += addNumber;
         float endNumber = PlayerGlobalData.PlayerCoinCount;
@@ -269,7 +269,7 @@ public class TopBarCtrl : MonoBehaviour {
     /// </summary>
     /// <param name="addNumber">Add number.</param>
     /// <param name="time">Time.</param>
-    public void LerpAddZhuanShi(float addNumber, float time) {
+    public void LerpAddZhuanShi(float addNumber, float time = 1f) {
         float startNumber = PlayerGlobalData.PlayerDiamonCount;
         PlayerGlobalData.PlayerDiamonCount += addNumber;
         float endNumber = PlayerGlobalData.PlayerDiamonCount;

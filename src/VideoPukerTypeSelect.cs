@@ -126,7 +126,7 @@ public class VideoPukerTypeSelect : MonoBehaviour, ITouristGuide
         }, 0.1f);
 
 
-        SingleObject<SoundManager>.instance.PlayVideoPukerSound(SoundType.datingBackgorund, loop: true);
+        SingleObject<SoundManager>.instance.PlayVideoPukerSound(SoundType.datingBackgorund, isLoop: true);
 
     }
 

@@ -9,6 +9,8 @@ namespace BingoTime
     {
         UnSelected = 0,
         Selected = 1,
+        None = 0,   //未选中，与UnSelected相同
+        Nomal = 0,  //未选中，与UnSelected相同
     }
 
     public delegate bool OnSelecdNumber(int number);

@@ -28,5 +28,6 @@ namespace BingoTime
         AutoSelect2 = 10,
         AutoSelect3 = 11,
         AutoSelect4 = 12,
+        Number = 0, //只有数字的格子，与None相同
     }
 }

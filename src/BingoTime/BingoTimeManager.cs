@@ -19,6 +19,7 @@ namespace BingoTime
         Init = 2,
         GameOver = 3,
         AutoSelect = 4,
+        Pasue = 0,  //暂停，与Stop相同
     }
 
     enum PowerTipType : int

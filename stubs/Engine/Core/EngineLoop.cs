@@ -1,0 +1,200 @@
+// Stand-in for the Unity player loop: the frame clock, scene roots, keys, and the helpers the start program and tests drive.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace UnityStandIn
+{
+	public static class EngineLoop
+	{
+		public static float FrameStep = 1f / 30f;
+		public static System.Action<string> Log;
+
+		static readonly List<GameObject> roots = new List<GameObject>();
+		static readonly List<Action> nextFrame = new List<Action>();
+		static string dataPath, resourcesPath;
+		internal static double time;
+		static bool inFrame;
+		// The frame that work belongs to: between frames, the last one run (so "next frame" is the coming one).
+		internal static int CurrentFrame => inFrame ? FrameCount : FrameCount - 1;
+
+		public static int FrameCount { get; private set; }
+		public static bool QuitRequested { get; internal set; }
+
+		public static string DataPath
+		{
+			get
+			{
+				if (dataPath == null)
+				{
+					string env = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
+					dataPath = !string.IsNullOrEmpty(env) ? env
+						: Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "CasinoGame");
+				}
+				return dataPath;
+			}
+			set { dataPath = value; PlayerPrefs.Unload(); }
+		}
+
+		public static string ResourcesPath
+		{
+			get => resourcesPath ?? Path.Combine(AppContext.BaseDirectory, "Resources");
+			set => resourcesPath = value;
+		}
+
+		public static IList<GameObject> Roots => roots.FindAll(g => !g.destroyed).AsReadOnly();
+
+		internal static void AddRoot(GameObject go) { if (!roots.Contains(go)) roots.Add(go); }
+		internal static void RemoveRoot(GameObject go) => roots.Remove(go);
+
+		// Runs an action at the start of the next frame (the way native callbacks arrive).
+		internal static void NextFrame(Action a) => nextFrame.Add(a);
+
+		public static void Reset()
+		{
+			// OnDestroy may make new objects (singletons): those go in the next round
+			for (int round = 0; round < 5 && roots.Count > 0; round++)
+				foreach (GameObject go in roots.ToArray()) Lifecycle.DestroyNow(go);
+			foreach (GameObject go in roots) go.destroyed = true;
+			roots.Clear();
+			nextFrame.Clear();
+			Lifecycle.Clear();
+			Coroutines.Clear();
+			Input.Clear();
+			Resources.ClearCache();
+			time = 0;
+			FrameCount = 0;
+			Time.timeScale = 1f;
+			Time.deltaTime = Time.unscaledDeltaTime = FrameStep;
+			QuitRequested = false;
+			inFrame = false;
+		}
+
+		public static void Frame()
+		{
+			inFrame = true;
+			Time.unscaledDeltaTime = FrameStep;
+			Time.deltaTime = FrameStep * Time.timeScale;
+			Input.BeginFrame();
+			Action[] calls = nextFrame.ToArray();
+			nextFrame.Clear();
+			foreach (Action a in calls)
+			{
+				try { a(); } catch (Exception e) { Debug.LogException(e); }
+			}
+			Lifecycle.Pass(Lifecycle.Msg.Start);
+			Lifecycle.Pass(Lifecycle.Msg.FixedUpdate);
+			Lifecycle.Pass(Lifecycle.Msg.Update);
+			Coroutines.Resume(false);
+			Coroutines.RunTimers();
+			Lifecycle.Pass(Lifecycle.Msg.LateUpdate);
+			Coroutines.Resume(true);
+			Lifecycle.FlushDestroys();
+			Lifecycle.Compact();
+			Input.EndFrame();
+			time += Time.deltaTime;
+			FrameCount++;
+			inFrame = false;
+		}
+
+		public static void Run(float seconds)
+		{
+			int frames = (int)Math.Ceiling(seconds / FrameStep - 1e-4);
+			for (int i = 0; i < frames; i++) Frame();
+		}
+
+		public static void PressKey(KeyCode key) => Input.Press(key);
+
+		public static GameObject FindActive(string path)
+		{
+			if (string.IsNullOrEmpty(path)) return null;
+			path = path.Trim('/');
+			GameObject suffixHit = null;
+			foreach (GameObject root in Roots)
+			{
+				GameObject hit = FindActive(root, root.name, path, ref suffixHit);
+				if (hit != null) return hit;
+			}
+			return suffixHit;
+		}
+
+		static GameObject FindActive(GameObject go, string full, string path, ref GameObject suffixHit)
+		{
+			if (!go.activeSelf) return null;
+			if (full == path) return go;
+			if (suffixHit is null && full.EndsWith("/" + path, StringComparison.Ordinal)) suffixHit = go;
+			foreach (Transform ch in go.transform.children.ToArray())
+			{
+				if (ch.destroyed) continue;
+				GameObject hit = FindActive(ch.owner, full + "/" + ch.owner.name, path, ref suffixHit);
+				if (hit != null) return hit;
+			}
+			return null;
+		}
+
+		public static string Dump(GameObject from = null)
+		{
+			var sb = new StringBuilder();
+			if (from is object) DumpTree(from, 0, sb);
+			else foreach (GameObject root in Roots) DumpTree(root, 0, sb);
+			return sb.ToString();
+		}
+
+		static void DumpTree(GameObject go, int depth, StringBuilder sb)
+		{
+			if (!go.activeSelf || go.destroyed) return;
+			sb.Append(' ', depth * 2).Append(go.name);
+			foreach (Component c in go.components)
+			{
+				if (c.destroyed) continue;
+				switch (c)
+				{
+					case Text t: sb.Append(" \"").Append(Escape(t.text)).Append('"'); break;
+					case Button _: sb.Append(" [Button]"); break;
+					case Toggle tg: sb.Append(tg.isOn ? " [Toggle on]" : " [Toggle off]"); break;
+					case InputField f: sb.Append(" [InputField \"").Append(Escape(f.text)).Append("\"]"); break;
+					case Slider s: sb.Append(" [Slider ").Append(s.value.ToString(CultureInfo.InvariantCulture)).Append(']'); break;
+				}
+			}
+			sb.Append('\n');
+			foreach (Transform ch in go.transform.children)
+				DumpTree(ch.owner, depth + 1, sb);
+		}
+
+		static string Escape(string s) => (s ?? "").Replace("\\", "\\\\").Replace("\n", "\\n").Replace("\r", "").Replace("\"", "\\\"");
+
+		public static bool Click(string path)
+		{
+			// A player's input is handled in a frame after new screens got their Start, as in Unity.
+			Lifecycle.Pass(Lifecycle.Msg.Start);
+			GameObject go = FindActive(path);
+			if (go is null) return false;
+			try
+			{
+				Button b = go.GetComponentRaw(typeof(Button)) as Button;
+				if (b != null)
+				{
+					if (b.interactable && b.enabled) b.onClick.Invoke();
+					return true;
+				}
+				Toggle t = go.GetComponentRaw(typeof(Toggle)) as Toggle;
+				if (t != null)
+				{
+					if (t.interactable && t.enabled) t.isOn = !t.isOn;
+					return true;
+				}
+			}
+			catch (Exception e) { Debug.LogException(e); return true; }
+			return false;
+		}
+
+		internal static void Write(string line)
+		{
+			if (Log != null) Log(line);
+		}
+	}
+}

@@ -1,0 +1,85 @@
+/*
+ * The start program: does the Unity player's part. It builds the start scene, runs frames on the
+ * stand-in engine and takes a player's commands, one a line, from a script file or standard input:
+ *   click PATH        click the Button (or flip the Toggle) at PATH in the active tree
+ *   wait SECONDS      run frames for that long
+ *   key Escape        press a key (the Android back key is Escape)
+ *   show [PATH]       print the active tree, with texts, from PATH or the scene root
+ *   quit              end the program
+ */
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+using UnityStandIn;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
+		if (Environment.GetEnvironmentVariable("GAME_LOG") == "1")
+		{
+			EngineLoop.Log = line => Console.WriteLine("log: " + line);
+		}
+		StartScene.Build();
+		EngineLoop.Run(1f);
+		string line;
+		while ((line = input.ReadLine()) != null)
+		{
+			line = line.Trim();
+			if (line.Length == 0 || line.StartsWith("#"))
+			{
+				continue;
+			}
+			Console.WriteLine("> " + line);
+			if (!Execute(line) || EngineLoop.QuitRequested)
+			{
+				break;
+			}
+		}
+		if (EngineLoop.QuitRequested)
+		{
+			Console.WriteLine("Application.Quit: the game ended.");
+		}
+		return 0;
+	}
+
+	static bool Execute(string line)
+	{
+		int space = line.IndexOf(' ');
+		string verb = space < 0 ? line : line.Substring(0, space);
+		string arg = space < 0 ? string.Empty : line.Substring(space + 1).Trim();
+		switch (verb)
+		{
+		case "click":
+			if (!EngineLoop.Click(arg))
+			{
+				Console.WriteLine("no active button or toggle at " + arg);
+			}
+			EngineLoop.Frame();
+			return true;
+		case "wait":
+			EngineLoop.Run(float.Parse(arg, CultureInfo.InvariantCulture));
+			return true;
+		case "key":
+			EngineLoop.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
+			EngineLoop.Frame();
+			return true;
+		case "show":
+			GameObject from = arg.Length == 0 ? null : EngineLoop.FindActive(arg);
+			if (arg.Length > 0 && from == null)
+			{
+				Console.WriteLine("nothing active at " + arg);
+				return true;
+			}
+			Console.Write(EngineLoop.Dump(from));
+			return true;
+		case "quit":
+			return false;
+		default:
+			Console.WriteLine("commands: click PATH | wait SECONDS | key Escape | show [PATH] | quit");
+			return true;
+		}
+	}
+}

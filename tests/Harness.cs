@@ -1,0 +1,103 @@
+// Test helper: starts the game as the start program does, each test in a load context of its
+// own (a fresh process in effect) with a new PlayerPrefs folder, then drives it as a player.
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Runtime.Loader;
+using UnityEngine;
+using UnityStandIn;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Harness
+{
+	// Starts the game with a new player's data; seed runs first to set PlayerPrefs as a saved game.
+	public static void StartGame(Action seed = null, float seconds = 8f)
+	{
+		EngineLoop.DataPath = Path.Combine(Path.GetTempPath(), "casino-tests", Guid.NewGuid().ToString("N"));
+		Restart(seed, seconds);
+	}
+
+	// Ends the running game and starts it again with the player's saved data, as a device restart.
+	public static void Restart(Action seed = null, float seconds = 8f)
+	{
+		EngineLoop.Reset();
+		EngineLoop.Log = line => { if (line.StartsWith("[Exception]")) throw new Exception(line); };
+		if (seed != null)
+		{
+			seed();
+		}
+		StartScene.Build();
+		EngineLoop.Run(seconds);
+	}
+
+	public static void Click(string path)
+	{
+		Assert.True(EngineLoop.Click(path), "no active button at " + path);
+		EngineLoop.Frame();
+	}
+
+	public static GameObject Find(string path)
+	{
+		return EngineLoop.FindActive(path);
+	}
+
+	public static void Wait(float seconds)
+	{
+		EngineLoop.Run(seconds);
+	}
+
+	public static void Key(KeyCode key)
+	{
+		EngineLoop.PressKey(key);
+		EngineLoop.Frame();
+	}
+
+	// Runs a test's body in a load context of its own, with its own copy of the game, the engine
+	// and this assembly: the game's static state is then as a new process has it. The body must
+	// capture nothing from outside itself.
+	public static void Run(Action body)
+	{
+		if (AssemblyLoadContext.GetLoadContext(typeof(Harness).Assembly) != AssemblyLoadContext.Default)
+		{
+			body();
+			return;
+		}
+		GameContext context = new GameContext();
+		try
+		{
+			MethodInfo method = body.Method;
+			Type type = context.LoadFromAssemblyName(typeof(Harness).Assembly.GetName()).GetType(method.DeclaringType.FullName, true);
+			MethodInfo copy = type.GetMethod(method.Name, BindingFlags.Static | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			copy.Invoke(copy.IsStatic ? null : Activator.CreateInstance(type, true), null);
+		}
+		catch (TargetInvocationException e)
+		{
+			ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+		}
+		finally
+		{
+			context.Unload();
+		}
+	}
+
+	class GameContext : AssemblyLoadContext
+	{
+		static readonly string[] own = { "Game", "UnityEngine", "Start", "Tests", "LitJson" };
+
+		public GameContext() : base(true)
+		{
+		}
+
+		protected override Assembly Load(AssemblyName name)
+		{
+			if (Array.IndexOf(own, name.Name) < 0)
+			{
+				return null;
+			}
+			return LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll"));
+		}
+	}
+}
