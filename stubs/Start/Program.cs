@@ -2,6 +2,9 @@
  * The start program: does the Unity player's part. It builds the start scene, runs frames on the
  * stand-in engine and takes a player's commands, one a line, from a script file or standard input:
  *   click PATH        click the Button (or flip the Toggle) at PATH in the active tree
+ *   tap PATH          touch the screen where the object at PATH is (a card cell, ...)
+ *   hold PATH SECONDS press and hold the button at PATH
+ *   type PATH TEXT    type TEXT into the input field at PATH
  *   wait SECONDS      run frames for that long
  *   key Escape        press a key (the Android back key is Escape)
  *   show [PATH]       print the active tree, with texts, from PATH or the scene root
@@ -59,6 +62,24 @@ public static class Program
 			}
 			EngineLoop.Frame();
 			return true;
+		case "tap":
+			if (!EngineLoop.Tap(arg))
+			{
+				Console.WriteLine("nothing active at " + arg);
+			}
+			return true;
+		case "hold":
+		case "type":
+			int split = arg.IndexOf(' ');
+			string path = split < 0 ? arg : arg.Substring(0, split);
+			string rest = split < 0 ? string.Empty : arg.Substring(split + 1);
+			bool done = verb == "hold" ? EngineLoop.Hold(path, float.Parse(rest, CultureInfo.InvariantCulture)) : EngineLoop.Type(path, rest);
+			if (!done)
+			{
+				Console.WriteLine("no active " + (verb == "hold" ? "object" : "input field") + " at " + path);
+			}
+			EngineLoop.Frame();
+			return true;
 		case "wait":
 			EngineLoop.Run(float.Parse(arg, CultureInfo.InvariantCulture));
 			return true;
@@ -78,7 +99,7 @@ public static class Program
 		case "quit":
 			return false;
 		default:
-			Console.WriteLine("commands: click PATH | wait SECONDS | key Escape | show [PATH] | quit");
+			Console.WriteLine("commands: click PATH | tap PATH | hold PATH SECONDS | type PATH TEXT | wait SECONDS | key Escape | show [PATH] | quit");
 			return true;
 		}
 	}

@@ -192,6 +192,42 @@ namespace UnityStandIn
 			return false;
 		}
 
+		// A tap with the mouse on the object at path (at its world position: the stand-in camera maps
+		// screen points to world points one to one), over the next two frames.
+		public static bool Tap(string path)
+		{
+			GameObject go = FindActive(path);
+			if (go is null) return false;
+			Input.Tap(go.transform.position);
+			Run(2 * FrameStep);
+			return true;
+		}
+
+		// Presses the object at path (its pointer-down handlers), holds it for seconds, and lets go.
+		public static bool Hold(string path, float seconds)
+		{
+			Lifecycle.Pass(Lifecycle.Msg.Start);
+			GameObject go = FindActive(path);
+			if (go is null) return false;
+			UnityEngine.EventSystems.PointerEventData data = new UnityEngine.EventSystems.PointerEventData();
+			foreach (var h in go.GetComponents<UnityEngine.EventSystems.IPointerDownHandler>()) h.OnPointerDown(data);
+			Run(seconds);
+			foreach (var h in go.GetComponents<UnityEngine.EventSystems.IPointerUpHandler>()) h.OnPointerUp(data);
+			return true;
+		}
+
+		// Types text into the InputField at path and ends the edit, as a player does.
+		public static bool Type(string path, string text)
+		{
+			Lifecycle.Pass(Lifecycle.Msg.Start);
+			GameObject go = FindActive(path);
+			InputField field = go is null ? null : go.GetComponentRaw(typeof(InputField)) as InputField;
+			if (field == null) return false;
+			field.text = text;
+			field.onEndEdit.Invoke(text);
+			return true;
+		}
+
 		internal static void Write(string line)
 		{
 			if (Log != null) Log(line);

@@ -43,16 +43,27 @@ namespace UnityEngine
 	{
 		static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 		internal static void Press(KeyCode k) => pressed.Add(k);
-		internal static void BeginFrame() { down.Clear(); down.UnionWith(pressed); pressed.Clear(); }
+		// A tap: the mouse button goes down in the next frame and up in the one after.
+		static int tap;
+		static bool mouseDown, mouseUp;
+		static Vector3 mouse;
+		internal static void Tap(Vector3 position) { mouse = position; tap = 1; }
+		internal static void BeginFrame()
+		{
+			down.Clear(); down.UnionWith(pressed); pressed.Clear();
+			mouseDown = tap == 1;
+			mouseUp = tap == 2;
+			tap = tap == 1 ? 2 : 0;
+		}
 		internal static void EndFrame() { up.Clear(); up.UnionWith(down); down.Clear(); }
-		internal static void Clear() { pressed.Clear(); down.Clear(); up.Clear(); }
+		internal static void Clear() { pressed.Clear(); down.Clear(); up.Clear(); tap = 0; mouseDown = mouseUp = false; }
 
 		public static bool GetKeyDown(KeyCode key) => down.Contains(key);
 		public static bool GetKey(KeyCode key) => down.Contains(key);
 		public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-		public static Vector3 mousePosition => Vector3.zero;
-		public static bool GetMouseButtonDown(int button) => false;
-		public static bool GetMouseButtonUp(int button) => false;
+		public static Vector3 mousePosition => mouse;
+		public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
+		public static bool GetMouseButtonUp(int button) => button == 0 && mouseUp;
 		public static int touchCount => 0;
 	}
 
