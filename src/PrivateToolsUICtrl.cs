@@ -419,7 +419,7 @@ public class PrivateToolsUICtrl : MonoBehaviour {
     private void OnClickMaxBet()
     {
         SingleObject<SoundManager>.instance.PlayPrivateSlotsSound(SoundType.slots_click_sound);
-        BottomUICtrl.instance.SetMaxBet();
+        PrivateBottomUICtrl.instance.SetMaxBet();
         HidenAutoSpinSelect();
     }
 
