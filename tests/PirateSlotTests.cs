@@ -82,6 +82,7 @@ public class PirateSlotTests
 				Harness.Wait(8);
 			}
 			Assert.True(win > 0);
+			Assert.Equal(PlayerGlobalData.GetBigNumberString2(PlayerGlobalData.PlayerCoinCount), Text("GameMain/TopBar/Coin/Count"));
 			Assert.Equal(PlayerGlobalData.GetMonoyString(win), Text("BottomUI/Content/PlayerWin"));
 		});
 	}
@@ -218,6 +219,7 @@ public class PirateSlotTests
 			}
 			int win = int.Parse(Text("BounsGame/Content/WinCount/Text"));
 			Assert.True(win > 0);
+			Assert.Equal(PlayerGlobalData.GetBigNumberString2(PlayerGlobalData.PlayerCoinCount), Text("GameMain/TopBar/Coin/Count"));
 			Harness.Wait(6);
 			Assert.Null(Harness.Find("BounsGame"));
 			Assert.Equal(coins + win, PlayerGlobalData.PlayerCoinCount);
