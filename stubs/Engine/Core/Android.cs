@@ -42,10 +42,11 @@ namespace UnityStandIn
 {
 	using UnityEngine;
 
-	// The game's Android activity: no install gate, billing that answers unpaid (tests alone may set Paid).
+	// The game's Android activity: Door answers false, billing answers unpaid (tests alone may set Door and Paid).
 	public sealed class AndroidActivity : AndroidJavaObject
 	{
 		public static bool Paid;
+		public static bool Door;
 
 		public AndroidActivity() : base("com.unity3d.player.UnityPlayerActivity") { }
 
@@ -54,7 +55,7 @@ namespace UnityStandIn
 			string arg = args != null && args.Length > 0 ? args[0] as string : null;
 			switch (methodName)
 			{
-				case "Door": return false;
+				case "Door": return Door;
 				case "CheckPurchaseAgain": return false;
 				case "Pay":
 					string callback = Paid ? "OnProcessPurchase" : "OnPurchaseFailed";

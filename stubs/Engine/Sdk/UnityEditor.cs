@@ -1,5 +1,5 @@
 // Stand-in for UnityEditor (used only by IconItemInspector.cs): custom-editor attributes, Editor, SerializedObject/Property
-// over a target's fields by reflection, and EditorGUILayout.PropertyField recording what an inspector shows.
+// over a target's fields by reflection, and EditorGUILayout.PropertyField recording what an inspector shows and taking edits.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -180,11 +180,20 @@ namespace UnityEditor
         /// <summary>The properties shown by PropertyField, in order (stand-in record of the inspector's contents).</summary>
         public static readonly List<SerializedProperty> drawn = new List<SerializedProperty>();
 
-        /// <summary>Shows the property's field; returns false (no children are expanded).</summary>
+        /// <summary>What the user types into the shown fields, by property path: PropertyField takes it into the
+        /// property as it draws that field, as the inspector's GUI event does (each edit is taken once).</summary>
+        public static readonly Dictionary<string, object> edits = new Dictionary<string, object>();
+
+        /// <summary>Shows the property's field and takes a pending edit of it; returns false (no children are expanded).</summary>
         public static bool PropertyField(SerializedProperty property)
         {
             if (property == null) throw new ArgumentNullException(nameof(property));
             drawn.Add(property);
+            if (edits.TryGetValue(property.propertyPath, out object value))
+            {
+                edits.Remove(property.propertyPath);
+                property.boxedValue = value;
+            }
             return false;
         }
     }

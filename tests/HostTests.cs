@@ -1,0 +1,80 @@
+// Code the engine or the editor calls (J63), decorative motion (J62) and the slot simulation (J61).
+using TapjoyUnity.Internal;
+using UnityEditor;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityStandIn;
+using Xunit;
+
+public class HostTests
+{
+	[Fact]
+	public void TapjoyInitInStartSceneTakesSceneHooksWhenDoorIsShut()
+	{
+		Harness.Run(() =>
+		{
+			Harness.StartGame(seconds: 0f);
+			Assert.NotNull(Harness.Find("Canvas").GetComponent<TapjoyUnityInit>());
+			Assert.False(PlayerPrefs.HasKey("IsActiveTapjoyAdSdk"));
+			Assert.Equal(1, ApiBindingAndroid.installCount);
+			Assert.Equal(1, UnityDependency.sceneCount());
+			Assert.Equal("Start", UnityDependency.GetActiveScene().Name);
+			Assert.Equal("Start", UnityDependency.GetSceneAt(0).Name);
+			Assert.Contains("\"count\":3", UnityDependency.ToJson(new IconItem(SlotItemType.None, 3, 0)));
+		});
+	}
+
+	[Fact]
+	public void TapjoyDrawIsStoredAndKeptOnLaterLaunches()
+	{
+		Harness.Run(() =>
+		{
+			AndroidActivity.Door = true;
+			Harness.StartGame(() => Random.InitState(1), 0f);
+			Assert.Equal(0, PlayerPrefs.GetInt("IsActiveTapjoyAdSdk", -1));
+			Assert.Equal(0, ApiBindingAndroid.installCount);
+			Assert.Null(UnityDependency.GetActiveScene);
+			Harness.Restart(() => PlayerPrefs.SetInt("IsActiveTapjoyAdSdk", 1), 0f);
+			Assert.Equal(1, PlayerPrefs.GetInt("IsActiveTapjoyAdSdk"));
+			Assert.Equal(1, ApiBindingAndroid.installCount);
+			Harness.Restart(null, 0f);
+			Assert.Equal(1, ApiBindingAndroid.installCount);
+		});
+	}
+
+	[Fact]
+	public void CricleImageFillsAnEllipseFanSizedToItsRect()
+	{
+		Harness.Run(() =>
+		{
+			GameObject go = new GameObject("Circle");
+			go.AddComponent<RectTransform>().sizeDelta = new Vector2(200, 100);
+			CricleImage image = go.AddComponent<CricleImage>();
+			image.segements = 4;
+			image.sprite = Resources.Load<Sprite>("Sprite/Common/circle");
+			image.color = Color.red;
+			Assert.Equal(5, image.builtVertexCount);
+			Assert.Equal(new[] { 1, 0, 2, 2, 0, 3, 3, 0, 4, 4, 0, 1 }, image.builtIndices);
+			Assert.Equal(new Vector3(100, 0, 0), image.builtVertices[1].position);
+			Assert.Equal(new Vector2(1f, 0.5f), image.builtVertices[1].uv0);
+			Assert.Equal(-50f, image.builtVertices[4].position.y, 3);
+			Assert.Equal((Color32)Color.red, image.builtVertices[0].color);
+		});
+	}
+
+	[Fact]
+	public void IconItemInspectorShowsTheFieldsAndTakesAnEdit()
+	{
+		Harness.Run(() =>
+		{
+			IconItem icon = new IconItem(SlotItemType.None, 3, 10);
+			Editor editor = Editor.CreateEditor(icon);
+			Assert.IsType<IconItemInspector>(editor);
+			EditorGUILayout.edits["rewardTimes"] = 25;
+			editor.OnInspectorGUI();
+			Assert.Equal(new[] { "count = 3", "rewardTimes = 25", "type = None" }, EditorGUILayout.drawn.ConvertAll(p => p.ToString()));
+			Assert.Equal(25, icon.rewardTimes);
+			Assert.Equal(3, icon.count);
+		});
+	}
+}
