@@ -77,4 +77,61 @@ public class HostTests
 			Assert.Equal(3, icon.count);
 		});
 	}
+
+	// Level 1 played as the Pirate2 machine whose view carries the test panel, the chart and the backdrop.
+	static void OpenPirate2Level()
+	{
+		Harness.StartGame(() => { Random.InitState(7); TouristGuideManager.SetTouristGuideState(TouristGuideManager.jumpTouristGuideIndex, 1); });
+		System.Collections.Hashtable level = PlayerGlobalData.GetLevelDataBylevel(1);
+		level["gametype"] = "Pirate2";
+		level["gamemainprefab"] = "Prefabs/PrivateSlots/Pirate2/GameMain";
+		Harness.Click("Page(Clone)/1");
+		Harness.Wait(1);
+	}
+
+	[Fact]
+	public void BackdropLoadsTheLevelArtAndItsCloudsFishAndShipMove()
+	{
+		Harness.Run(() =>
+		{
+			OpenPirate2Level();
+			Assert.Equal("bg", Harness.Find("GameMain/Background/BackGround").GetComponent<Image>().overrideSprite.name);
+			Transform head = Harness.Find("SmallAnimation/1(Clone)/Fish/Head").transform;
+			Transform follower = Harness.Find("1(Clone)/Fish/Fish1").transform;
+			Transform boat = Harness.Find("1(Clone)/Ship/Boat").transform;
+			Transform clouds = Harness.Find("1(Clone)/Clouds").transform;
+			Vector3 headAt = head.localPosition, followerAt = follower.localPosition, boatAt = boat.localPosition;
+			Vector3 cloudAt = clouds.GetChild(2).localPosition;
+			Harness.Wait(1);
+			Assert.True(head.localPosition.x > headAt.x);
+			Assert.NotEqual(followerAt, follower.localPosition);
+			Assert.True(boat.localPosition.x > boatAt.x);
+			Assert.NotEqual(cloudAt, clouds.GetChild(2).localPosition);
+			Harness.Wait(30);
+			Assert.InRange(clouds.childCount, 3, 4);
+		});
+	}
+
+	[Fact]
+	public void TestPanelRunsTheSimulationAndChartsTheCoins()
+	{
+		Harness.Run(() =>
+		{
+			OpenPirate2Level();
+			Assert.Null(Harness.Find("TestUI/Content"));
+			Harness.Click("GameMain/TestUI/Open");
+			EngineLoop.Type("TestUI/Content/StartCoin", "300");
+			Harness.Click("TestUI/Content/Start");
+			Assert.Equal(0, PlayerPrefs.GetInt("PlayerCurrentLevel", 0));
+			Harness.Wait(35);
+			LineRenderer chart = Harness.Find("GameMain/ChartLine").GetComponent<LineRenderer>();
+			string runs = Harness.Find("TestUI/Content/RunTimes").GetComponent<Text>().text;
+			Assert.StartsWith("次数：", runs);
+			Assert.Equal(chart.positionCount.ToString(), runs.Substring(3));
+			Assert.StartsWith("灯数：[1:", Harness.Find("TestUI/Content/Light").GetComponent<Text>().text);
+			Harness.Click("GameMain/TestUI/Open");
+			Assert.Equal(0, chart.positionCount);
+			Assert.Null(Harness.Find("TestUI/Content"));
+		});
+	}
 }
