@@ -158,6 +158,7 @@ namespace UnityStandIn
 					case Toggle tg: sb.Append(tg.isOn ? " [Toggle on]" : " [Toggle off]"); break;
 					case InputField f: sb.Append(" [InputField \"").Append(Escape(f.text)).Append("\"]"); break;
 					case Slider s: sb.Append(" [Slider ").Append(s.value.ToString(CultureInfo.InvariantCulture)).Append(']'); break;
+					case Image i when i.sprite != null: sb.Append(" <").Append(i.sprite.name).Append('>'); break;
 				}
 			}
 			sb.Append('\n');
