@@ -58,6 +58,7 @@ public class ClassSlostBottomUICtrl : MonoBehaviour
         m_AddBetBtn.onClick.AddListener(OnClickAddBetBtn);
         m_ReduceBetBtn.onClick.AddListener(OnClickReduceBtn);
         m_SpinBtn.onClick.AddListener(OnClickSpinBtn);
+        m_SpinBtn.GetComponent<HoldEventListener>().onHoldTimeEnough.AddListener(OnSpinHold);
         m_AutoSpinBtn.onClick.AddListener(OnClickAutoSpinBtn);
         m_DoubleGameBtn.onClick.AddListener(OnClickDoubleGameBtn);
         m_MaxBetBtn.onClick.AddListener(OnClickMaxBetBtn);

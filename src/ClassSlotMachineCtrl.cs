@@ -323,6 +323,7 @@ public class ClassSlotMachineCtrl : MonoBehaviour, ITouristGuide
         m_RwardClat.ReScrollLine();
         PriteSlotPlayerDataMannager.ReScroll();
         PriteSlotPlayerDataMannager.playerNowSingleWinCount = 0;
+        PriteSlotPlayerDataMannager.playerNowBreauWinCount = 0;
     }
     /// <summary>
     /// 真正的滚动
@@ -815,7 +816,6 @@ public class ClassSlotMachineCtrl : MonoBehaviour, ITouristGuide
                 StartScrollLine();
             }
         }
-        PriteSlotPlayerDataMannager.playerNowBreauWinCount = 0;
     }
 
     private List<SlotItemCtrl> GetAllMapSlotItem()

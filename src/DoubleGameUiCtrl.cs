@@ -284,7 +284,8 @@ public class DoubleGameUiCtrl : MonoBehaviour
             }
             SingleObject<UIManager>.instance.Close(UIType.DoubleGameUI);
             PriteSlotPlayerDataMannager.gameState = m_oldState;
-            SlotsMachineCtrl.instance.DoFinishScrollOtherThingIsOver();
+            if (ClassSlotMachineCtrl.instance != null) ClassSlotMachineCtrl.instance.DoFinishScrollOtherThingIsOver();
+            else SlotsMachineCtrl.instance.DoFinishScrollOtherThingIsOver();
         }, PlayerGlobalData.openUIUseTime / 2);
     }
 
