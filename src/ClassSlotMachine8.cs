@@ -92,7 +92,7 @@ public class ClassSlotMachine8 : ClassSlotMachineCtrl
         }
         rewards.Sort((RewardItem a, RewardItem b) =>
         {
-            return a.items.Count.CompareTo(b.items.Count);
+            return b.items.Count.CompareTo(a.items.Count);
         });
         if (rewards[0].items.Count < 2)
         {
