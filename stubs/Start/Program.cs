@@ -2,7 +2,8 @@
  * The start program: does the Unity player's part. It builds the start scene, runs frames on the
  * stand-in engine and takes a player's commands, one a line, from a script file or standard input:
  *   click PATH        click the Button (or flip the Toggle) at PATH in the active tree
- *   tap PATH          touch the screen where the object at PATH is (a card cell, ...)
+ *   tap PATH          touch the screen where the object at PATH is (a card cell: Grid/GirdItem(Clone)[7],
+ *                     the 8th of the same-named siblings)
  *   hold PATH SECONDS press and hold the button at PATH
  *   type PATH TEXT    type TEXT into the input field at PATH
  *   wait SECONDS      run frames for that long

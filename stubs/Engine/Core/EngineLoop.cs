@@ -127,10 +127,23 @@ namespace UnityStandIn
 			if (!go.activeSelf) return null;
 			if (full == path) return go;
 			if (suffixHit is null && full.EndsWith("/" + path, StringComparison.Ordinal)) suffixHit = go;
+			// "name[k]" in a path: the k-th (from 0) of the active siblings that share that name
+			var seen = new Dictionary<string, int>();
+			if (path.IndexOf('[') >= 0)
+				foreach (Transform ch in go.transform.children)
+					if (!ch.destroyed && ch.owner.activeSelf) seen[ch.owner.name] = seen.TryGetValue(ch.owner.name, out int n) ? n + 1 : 1;
+			var index = new Dictionary<string, int>();
 			foreach (Transform ch in go.transform.children.ToArray())
 			{
 				if (ch.destroyed) continue;
-				GameObject hit = FindActive(ch.owner, full + "/" + ch.owner.name, path, ref suffixHit);
+				string name = ch.owner.name;
+				if (ch.owner.activeSelf && seen.TryGetValue(name, out int same) && same > 1)
+				{
+					index.TryGetValue(name, out int k);
+					index[name] = k + 1;
+					name += "[" + k + "]";
+				}
+				GameObject hit = FindActive(ch.owner, full + "/" + name, path, ref suffixHit);
 				if (hit != null) return hit;
 			}
 			return null;
