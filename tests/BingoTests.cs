@@ -173,6 +173,7 @@ public class BingoTests
 	{
 		Harness.Run(() =>
 		{
+			Random.InitState(1);
 			StartRound(10, "{\"AutoSelect1\":1}");
 			BingoTimeGamePanelCtrl panel = BingoGameUiCtrl.instance.m_Panels[0];
 			for (int i = 0; i < 3; i++)
@@ -274,6 +275,7 @@ public class BingoTests
 	{
 		Harness.Run(() =>
 		{
+			Random.InitState(2);
 			Harness.StartGame(() => PlayerPrefs.SetInt("PlayerCurrentLevel", 2));
 			Harness.Click("Page(Clone)/4");
 			Harness.Wait(4);
