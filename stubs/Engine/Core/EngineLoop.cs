@@ -130,24 +130,36 @@ namespace UnityStandIn
 			foreach (Transform ch in go.transform.children.ToArray())
 			{
 				if (ch.destroyed) continue;
-				GameObject hit = FindActive(ch.owner, full + "/" + ch.owner.name, path, ref suffixHit);
+				GameObject hit = FindActive(ch.owner, full + "/" + Segment(ch), path, ref suffixHit);
 				if (hit != null) return hit;
 			}
 			return null;
 		}
 
+		// A child's name in a path; the k-th of same-named siblings (k >= 2) is "name#k".
+		static string Segment(Transform ch)
+		{
+			int k = 1;
+			foreach (Transform o in ch.parent.children)
+			{
+				if (ReferenceEquals(o, ch)) break;
+				if (!o.destroyed && o.owner.name == ch.owner.name) k++;
+			}
+			return k == 1 ? ch.owner.name : ch.owner.name + "#" + k;
+		}
+
 		public static string Dump(GameObject from = null)
 		{
 			var sb = new StringBuilder();
-			if (from is object) DumpTree(from, 0, sb);
-			else foreach (GameObject root in Roots) DumpTree(root, 0, sb);
+			if (from is object) DumpTree(from, from.name, 0, sb);
+			else foreach (GameObject root in Roots) DumpTree(root, root.name, 0, sb);
 			return sb.ToString();
 		}
 
-		static void DumpTree(GameObject go, int depth, StringBuilder sb)
+		static void DumpTree(GameObject go, string name, int depth, StringBuilder sb)
 		{
 			if (!go.activeSelf || go.destroyed) return;
-			sb.Append(' ', depth * 2).Append(go.name);
+			sb.Append(' ', depth * 2).Append(name);
 			foreach (Component c in go.components)
 			{
 				if (c.destroyed) continue;
@@ -158,11 +170,12 @@ namespace UnityStandIn
 					case Toggle tg: sb.Append(tg.isOn ? " [Toggle on]" : " [Toggle off]"); break;
 					case InputField f: sb.Append(" [InputField \"").Append(Escape(f.text)).Append("\"]"); break;
 					case Slider s: sb.Append(" [Slider ").Append(s.value.ToString(CultureInfo.InvariantCulture)).Append(']'); break;
+					case Image i when i.shownOverride != null: sb.Append(" {").Append(i.shownOverride.name).Append('}'); break;
 				}
 			}
 			sb.Append('\n');
 			foreach (Transform ch in go.transform.children)
-				DumpTree(ch.owner, depth + 1, sb);
+				DumpTree(ch.owner, Segment(ch), depth + 1, sb);
 		}
 
 		static string Escape(string s) => (s ?? "").Replace("\\", "\\\\").Replace("\n", "\\n").Replace("\r", "").Replace("\"", "\\\"");

@@ -228,7 +228,7 @@ namespace UnityStandIn
 				return list;
 			}
 			if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) return Reference(v.GetString(), t, root);
-			if (typeof(Object).IsAssignableFrom(t)) return Resources.Load(v.GetString(), t);
+			if (typeof(Object).IsAssignableFrom(t) && v.ValueKind == JsonValueKind.String) return Resources.Load(v.GetString(), t);
 			return JsonSerializer.Deserialize(v.GetRawText(), t, jsonOptions);
 		}
 

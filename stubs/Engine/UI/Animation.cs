@@ -7,10 +7,19 @@ namespace UnityEngine
     /// <summary>An animation clip; clips that the stand-in doesn't have are placeholders lasting one second.</summary>
     public class AnimationClip : Object
     {
-        float m_Length = 1f;
         public AnimationClip() { }
         internal AnimationClip(string name) { this.name = name; }
-        public float length => m_Length;
+        /// <summary>Seconds (a view may give a clip its length).</summary>
+        public float length { get; set; } = 1f;
+        /// <summary>The clip's curves that turn objects on and off (Unity's m_IsActive curves), as a view gives them.</summary>
+        public ActiveCurve[] activeCurves;
+    }
+
+    /// <summary>One m_IsActive curve: the object at path below the animated one is active while the curve is above 0.5.</summary>
+    public class ActiveCurve
+    {
+        public string path;
+        public AnimationCurve curve;
     }
 
     public sealed class AnimationState
@@ -85,7 +94,11 @@ namespace UnityEngine
             {
                 if (!s.playing) continue;
                 s.time += s.speed * dt;
-                if ((s.speed >= 0f && s.time >= s.length) || (s.speed < 0f && s.time <= 0f))
+                bool end = (s.speed >= 0f && s.time >= s.length) || (s.speed < 0f && s.time <= 0f);
+                if (s.clip.activeCurves != null)
+                    foreach (ActiveCurve c in s.clip.activeCurves)
+                        transform.Find(c.path).gameObject.SetActive(c.curve.Evaluate(Mathf.Clamp(s.time, 0f, s.length)) > 0.5f);
+                if (end)
                 {
                     s.playing = false;
                     s.time = 0f;

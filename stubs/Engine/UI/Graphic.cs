@@ -104,6 +104,8 @@ namespace UnityEngine.UI
 
         public Sprite sprite { get => m_Sprite; set { if (ReferenceEquals(m_Sprite, value)) return; m_Sprite = value; SetAllDirty(); } }
         /// <summary>The sprite shown: the override when set, else sprite.</summary>
+        /// <summary>The override sprite alone (shown by EngineLoop.Dump as {name}).</summary>
+        internal Sprite shownOverride => m_OverrideSprite;
         public Sprite overrideSprite { get => m_OverrideSprite != null ? m_OverrideSprite : m_Sprite; set { if (ReferenceEquals(m_OverrideSprite, value)) return; m_OverrideSprite = value; SetAllDirty(); } }
         public Type type { get => m_Type; set { if (m_Type == value) return; m_Type = value; SetVerticesDirty(); } }
         public float fillAmount { get => m_FillAmount; set { float v = Mathf.Clamp01(value); if (m_FillAmount == v) return; m_FillAmount = v; SetVerticesDirty(); } }
