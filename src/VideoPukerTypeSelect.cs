@@ -604,7 +604,8 @@ public class VideoPukerTypeSelect : MonoBehaviour, ITouristGuide
 
     void OpenGameMian()
     {
-        UIType.VideoPukerGameMain.prefabName = "Prefabs/VideoPoker/GameMain/" + (int)GameTypeMannager.gamePlayType;
+        UIType.GameMain.prefabName = UIType.VideoPukerGameMain.prefabName = "Prefabs/VideoPoker/GameMain/" + (int)GameTypeMannager.gamePlayType;
+        SingleObject<UIManager>.instance.OpenUI(UIType.GameMain);
     }
 
     void OnClickBack()

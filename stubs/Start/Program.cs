@@ -9,6 +9,8 @@
  *   key Escape        press a key (the Android back key is Escape)
  *   show [PATH]       print the active tree, with texts, from PATH or the scene root
  *   quit              end the program
+ * "--scene video-poker" before the script starts the video-poker scene (its lobby and type select)
+ * instead of the casino's start scene.
  */
 using System;
 using System.Globalization;
@@ -20,12 +22,29 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
+		bool videoPoker = args.Length > 1 && args[0] == "--scene" && args[1] == "video-poker";
+		if (args.Length > 0 && args[0] == "--scene" && !videoPoker)
+		{
+			Console.WriteLine("scenes: video-poker");
+			return 1;
+		}
+		if (videoPoker)
+		{
+			args = args[2..];
+		}
 		TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
 		if (Environment.GetEnvironmentVariable("GAME_LOG") == "1")
 		{
 			EngineLoop.Log = line => Console.WriteLine("log: " + line);
 		}
-		StartScene.Build();
+		if (videoPoker)
+		{
+			VideoPokerScene.Build();
+		}
+		else
+		{
+			StartScene.Build();
+		}
 		EngineLoop.Run(1f);
 		string line;
 		while ((line = input.ReadLine()) != null)
