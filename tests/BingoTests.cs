@@ -48,7 +48,13 @@ public class BingoTests
 	static void Daub(int card, BingoGirdNode node)
 	{
 		BingoGameUiCtrl.instance.currentNumber = node.number;
-		Assert.True(EngineLoop.Tap("Panel(Clone)[" + card + "]/Grid/GirdItem(Clone)[" + BingoGameUiCtrl.instance.m_Panels[card].gird.allNewGirdNodes.IndexOf(node) + "]"));
+		Assert.True(EngineLoop.Tap(Cell(card, BingoGameUiCtrl.instance.m_Panels[card].gird.allNewGirdNodes.IndexOf(node))));
+	}
+
+	// The path of cell k of card c: the k-th of same-named siblings is "name#k" from the second on.
+	static string Cell(int card, int k)
+	{
+		return "Panel(Clone)" + (card == 0 ? "" : "#" + (card + 1)) + "/Grid/GirdItem(Clone)" + (k == 0 ? "" : "#" + (k + 1));
 	}
 
 	static void Mark(BingoTimeGamePanelCtrl panel, IEnumerable<int[]> cells)
@@ -122,7 +128,7 @@ public class BingoTests
 			BingoGirdNode called = Plain(panel), other = Plain(panel, called);
 			BingoGameUiCtrl.instance.currentNumber = called.number;
 			int before = Seconds();
-			EngineLoop.Tap("Panel(Clone)[0]/Grid/GirdItem(Clone)[" + panel.gird.allNewGirdNodes.IndexOf(other) + "]");
+			EngineLoop.Tap(Cell(0, panel.gird.allNewGirdNodes.IndexOf(other)));
 			Harness.Wait(0.1f);
 			Assert.InRange(before - Seconds(), 3, 4);
 			Assert.Equal(ItemState.None, other.itemState);
