@@ -199,7 +199,7 @@ public class DrawCardUICtrl : MonoBehaviour
         TopBarCtrl.FlyAddCoin(coinBeginFlayPos, _nowGetCoinSum, () =>
           {
               JianBianInterCtrl.JianBianByAlpha(gameObject, 1, 0,0.3f,()=> {
-                  SlotsMachineCtrl.instance.DoFinishScrollOtherThingIsOver();
+                  JackpotSlotsMachineCtrl.instance.DoFinishScrollOtherThingIsOver();
                   SingleObject<UIManager>.instance.Close(UIType.DrawCardUI);
               });
           });

@@ -287,7 +287,7 @@ public class JackPotBoundsGameUICtrl : MonoBehaviour
         {
             JianBianInterCtrl.JianBianByAlpha(gameObject, 1f, 0f, 0.3f, () =>
             {
-                SlotsMachineCtrl.instance.DoFinishScrollOtherThingIsOver();
+                JackpotSlotsMachineCtrl.instance.DoFinishScrollOtherThingIsOver();
                 SingleObject<UIManager>.instance.Close(UIType.JackPotBounsGameUI, true, false);
             });
         });
