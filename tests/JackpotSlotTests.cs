@@ -103,12 +103,13 @@ public class JackpotSlotTests
 			PriteSlotPlayerDataMannager.lastPresentScatterSpinTime = -31;
 			PriteSlotPlayerDataMannager.lastGetGoldBoxSpinTimes = 1000;
 			EngineLoop.Hold("BottomUI/Content/Spin", 1.1f);
-			for (int i = 0; i < 1500 && PriteSlotPlayerDataMannager.slotsMachineState != SlotsMachineState.Free; i++)
+			for (int i = 0; i < 1500 && Harness.Find("ToolUI/FreeTip") == null; i++)
 			{
 				Harness.Wait(0.2f);
 			}
-			Assert.Equal(SlotsMachineState.Free, PriteSlotPlayerDataMannager.slotsMachineState);
 			Assert.StartsWith("Free Spins x", TextOf("ToolUI/FreeTip/FreeTip/Text"));
+			Harness.Wait(3.5f);
+			Assert.Equal(SlotsMachineState.Free, PriteSlotPlayerDataMannager.slotsMachineState);
 			Assert.NotNull(Harness.Find("BottomUI/Content/FreeSpin"));
 			int coins = PlayerGlobalData.PlayerCoinCount;
 			int spins = PriteSlotPlayerDataMannager.playerNowSpinTime;
@@ -205,6 +206,78 @@ public class JackpotSlotTests
 			Harness.Wait(4);
 			Assert.Null(Harness.Find("Canvas/JackPotBounsGameUI"));
 			Assert.Equal(10000000 + 3000 * 64, PlayerGlobalData.PlayerCoinCount);
+		});
+	}
+
+	[Fact]
+	public void TenMapsOpenDrawCardAndTakeInAddsThePick()
+	{
+		Harness.Run(() =>
+		{
+			Random.InitState(3);
+			EnterJackpot();
+			PriteSlotPlayerDataMannager.rewardRate = 0f;
+			PriteSlotPlayerDataMannager.lastGetGoldBoxSpinTimes = 1000;
+			PriteSlotPlayerDataMannager.playerNowGetMapCount = 9;
+			SpinUntil("Canvas/DrawCardUI");
+			Harness.Click("BottomUI/Content/AutoSpin");
+			Assert.Equal(0, PriteSlotPlayerDataMannager.playerNowGetMapCount);
+			Harness.Wait(3);
+			int totalBet = PriteSlotPlayerDataMannager.perBit * PriteSlotPlayerDataMannager.perBitTimes;
+			Assert.Equal("1/5", TextOf("DrawCardUI/Content/DrawTimes"));
+			Assert.Equal((totalBet * 100).ToString(), TextOf("DrawCardUI/Content/GetBigRewardText"));
+			Harness.Click("DrawCardUI/Content/CardList/2");
+			Harness.Wait(1);
+			int pick = int.Parse(TextOf("CardList/2/Gold/Count"));
+			Assert.InRange(pick, totalBet * 3, totalBet * 7 - 1);
+			// TryAgain goes to the billing stand-in, which answers unpaid: nothing is dealt again.
+			Harness.Click("DrawCardUI/Content/TryAgain");
+			Harness.Wait(2);
+			Assert.Equal("1/5", TextOf("DrawCardUI/Content/DrawTimes"));
+			Assert.NotNull(Harness.Find("CardList/2/Gold"));
+			int coins = PlayerGlobalData.PlayerCoinCount;
+			Harness.Click("DrawCardUI/Content/TakeIn");
+			Harness.Wait(4);
+			Assert.Null(Harness.Find("Canvas/DrawCardUI"));
+			Assert.Equal(coins + pick, PlayerGlobalData.PlayerCoinCount);
+			Assert.Equal(GameState.Idle, PriteSlotPlayerDataMannager.gameState);
+		});
+	}
+
+	[Fact]
+	public void PaidDrawsPayRisingBandsAndTheFifthPaysHundredTimes()
+	{
+		Harness.Run(() =>
+		{
+			EnterJackpot();
+			AndroidActivity.Paid = true;
+			SingleObject<UIManager>.instance.OpenUI(UIType.DrawCardUI);
+			int totalBet = PriteSlotPlayerDataMannager.perBit * PriteSlotPlayerDataMannager.perBitTimes;
+			int[] bands = { 3, 7, 11, 31, 60 };
+			int sum = 0;
+			for (int draw = 0; draw < 5; draw++)
+			{
+				Harness.Wait(3);
+				Assert.Equal((draw + 1) + "/5", TextOf("DrawCardUI/Content/DrawTimes"));
+				Harness.Click("DrawCardUI/Content/CardList/" + (draw + 1));
+				Harness.Wait(1);
+				int pick = int.Parse(TextOf("CardList/" + (draw + 1) + "/Gold/Count"));
+				if (draw < 4)
+				{
+					Assert.InRange(pick, totalBet * bands[draw], totalBet * bands[draw + 1] - 1);
+					Harness.Click("DrawCardUI/Content/TryAgain");
+				}
+				else
+				{
+					Assert.Equal(totalBet * 100, pick);
+					Assert.Null(Harness.Find("DrawCardUI/Content/TryAgain"));
+				}
+				sum += pick;
+			}
+			Assert.Equal(sum.ToString(), TextOf("DrawCardUI/Content/GetBigRewardText"));
+			Harness.Click("DrawCardUI/Content/TakeIn");
+			Harness.Wait(4);
+			Assert.Equal(10000000 + sum, PlayerGlobalData.PlayerCoinCount);
 		});
 	}
 }
