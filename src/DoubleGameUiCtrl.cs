@@ -285,6 +285,7 @@ public class DoubleGameUiCtrl : MonoBehaviour
             SingleObject<UIManager>.instance.Close(UIType.DoubleGameUI);
             PriteSlotPlayerDataMannager.gameState = m_oldState;
             if (ClassSlotMachineCtrl.instance != null) ClassSlotMachineCtrl.instance.DoFinishScrollOtherThingIsOver();
+            else if (JackpotSlotsMachineCtrl.instance != null) JackpotSlotsMachineCtrl.instance.DoFinishScrollOtherThingIsOver();
             else SlotsMachineCtrl.instance.DoFinishScrollOtherThingIsOver();
         }, PlayerGlobalData.openUIUseTime / 2);
     }
