@@ -52,7 +52,7 @@ public class BingoTests
 	}
 
 	// The path of cell k of card c: the k-th of same-named siblings is "name#k" from the second on.
-	static string Cell(int card, int k)
+	public static string Cell(int card, int k)
 	{
 		return "Panel(Clone)" + (card == 0 ? "" : "#" + (card + 1)) + "/Grid/GirdItem(Clone)" + (k == 0 ? "" : "#" + (k + 1));
 	}

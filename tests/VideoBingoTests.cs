@@ -89,14 +89,14 @@ public class VideoBingoTests
 			BingoTimeGamePanelCtrl panel = Game.m_Panels[0];
 			var balls = (List<int>)typeof(VdioBingoGameUICtrl).GetField("_bingoNumbers", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game);
 			BingoGirdNode never = panel.gird.allNewGirdNodes.Find(n => n.itemState == ItemState.None && !balls.Contains(n.number)), called = null;
-			Assert.True(EngineLoop.Tap("Panel(Clone)[0]/Grid/GirdItem(Clone)[" + panel.gird.allNewGirdNodes.IndexOf(never) + "]"));
+			Assert.True(EngineLoop.Tap(BingoTests.Cell(0, panel.gird.allNewGirdNodes.IndexOf(never))));
 			for (int i = 0; i < 28 && called == null; i++)
 			{
 				UntilNextCall();
 				int last = int.Parse(row.GetChild(row.childCount - 1).Find("Number").GetComponent<Text>().text);
 				called = panel.gird.allNewGirdNodes.Find(n => n.number == last && n.itemState == ItemState.None);
 			}
-			Assert.True(EngineLoop.Tap("Panel(Clone)[0]/Grid/GirdItem(Clone)[" + panel.gird.allNewGirdNodes.IndexOf(called) + "]"));
+			Assert.True(EngineLoop.Tap(BingoTests.Cell(0, panel.gird.allNewGirdNodes.IndexOf(called))));
 			Harness.Wait(0.5f);
 			Assert.Equal(ItemState.Selected, called.itemState);
 			Assert.Equal(ItemState.None, never.itemState);
