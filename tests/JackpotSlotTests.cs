@@ -280,4 +280,37 @@ public class JackpotSlotTests
 			Assert.Equal(10000000 + sum, PlayerGlobalData.PlayerCoinCount);
 		});
 	}
+
+	[Fact]
+	public void DoubleGameDoublesAJackpotWinAndTheJackpotMachineGoesOn()
+	{
+		Harness.Run(() =>
+		{
+			EnterJackpot();
+			for (int i = 0; i < 20 && PriteSlotPlayerDataMannager.playerNowBreauWinCount == 0; i++)
+			{
+				Harness.Click("BottomUI/Content/Spin");
+				Harness.Wait(4);
+			}
+			int win = PriteSlotPlayerDataMannager.playerNowBreauWinCount;
+			Assert.True(win > 0);
+			int coins = PlayerGlobalData.PlayerCoinCount;
+			Harness.Click("BottomUI/Content/Double");
+			Harness.Wait(3);
+			// A card higher than the dealer's doubles the win; TakeIn closes and the machine goes on.
+			int dealer = int.Parse(TextOf("DoubleGameUI/Content/Number"));
+			Harness.Click("DoubleGameUI/Content/PukerList/1/Puker");
+			Harness.Wait(3);
+			int card = int.Parse(TextOf("DoubleGameUI/Content/PukerList/1/Text"));
+			Assert.Equal(card > dealer, Harness.Find("DoubleGameUI/Content/WinHou") != null);
+			Harness.Click(card > dealer ? "DoubleGameUI/Content/WinHou/TakeIn" : "DoubleGameUI/LostUI/Content/Cancel");
+			Harness.Wait(3);
+			Assert.Null(Harness.Find("Canvas/DoubleGameUI"));
+			Assert.Equal(coins + (card > dealer ? win : -win), PlayerGlobalData.PlayerCoinCount);
+			Assert.Equal(GameState.Idle, PriteSlotPlayerDataMannager.gameState);
+			coins = PlayerGlobalData.PlayerCoinCount;
+			Harness.Click("BottomUI/Content/Spin");
+			Assert.Equal(coins - PriteSlotPlayerDataMannager.perBit * PriteSlotPlayerDataMannager.perBitTimes, PlayerGlobalData.PlayerCoinCount);
+		});
+	}
 }

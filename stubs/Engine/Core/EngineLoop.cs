@@ -166,7 +166,7 @@ namespace UnityStandIn
 				switch (c)
 				{
 					case Text t: sb.Append(" \"").Append(Escape(t.text)).Append('"'); break;
-					case Button _: sb.Append(" [Button]"); break;
+					case Button b: sb.Append(b.interactable ? " [Button]" : " [Button off]"); break;
 					case Toggle tg: sb.Append(tg.isOn ? " [Toggle on]" : " [Toggle off]"); break;
 					case InputField f: sb.Append(" [InputField \"").Append(Escape(f.text)).Append("\"]"); break;
 					case Slider s: sb.Append(" [Slider ").Append(s.value.ToString(CultureInfo.InvariantCulture)).Append(']'); break;
