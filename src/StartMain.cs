@@ -44,6 +44,7 @@ public class StartMain : MonoBehaviour
         }
         Application.runInBackground = true;
         SingleObject<AdsSuperManager>.instance.Init();
+        SingleObject<RewardManager>.instance.Init();
 
         // This is the world-space size of one local unit on this transform; with an overall scale
         // of 0.01 and no rotation it is (0.01, 0.01, 0.01).

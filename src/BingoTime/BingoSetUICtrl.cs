@@ -86,12 +86,12 @@ namespace BingoTime
             if (isOn)
             {
                 PlayerPrefs.SetInt(PlayerGlobalData.PlayerSetBackgroundMusicKey, 1);
-                SingleObject<SoundManager>.instance.PlayBingoSound(SoundType.datingBackgorund, true);
+                SingleObject<SoundManager>.instance.PlaySound(SoundType.datingBackgorund, true);
             }
             else
             {
                 PlayerPrefs.SetInt(PlayerGlobalData.PlayerSetBackgroundMusicKey, 0);
-                SingleObject<SoundManager>.instance.PlayBingoSound(SoundType.datingBackgorund, true);
+                SingleObject<SoundManager>.instance.PlaySound(SoundType.datingBackgorund, true);
             }
         }
 
