@@ -1,7 +1,7 @@
 /*
  * Handles startup: copies the inspector flags into AppConst, can wipe PlayerPrefs, and can mark
- * the guide as skipped. It sets frame rate and screen sleep on mobile, initialises ads, records a
- * scale factor and opens the first game screen.
+ * the guide as skipped. It sets frame rate and screen sleep on mobile, initialises ads and the
+ * four-hour reward, records a scale factor and opens the first game screen.
  */
 using UnityEngine;
 using Tapjoy;
