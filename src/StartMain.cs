@@ -1,7 +1,7 @@
 /*
  * Handles startup: copies the inspector flags into AppConst, can wipe PlayerPrefs, and can mark
- * the guide as skipped. It sets frame rate and screen sleep on mobile, initialises ads, records a
- * scale factor and opens the first game screen.
+ * the guide as skipped. It sets frame rate and screen sleep on mobile, initialises ads and the
+ * four-hour reward, records a scale factor and opens the first game screen.
  */
 using UnityEngine;
 using Tapjoy;
@@ -44,6 +44,7 @@ public class StartMain : MonoBehaviour
         }
         Application.runInBackground = true;
         SingleObject<AdsSuperManager>.instance.Init();
+        SingleObject<RewardManager>.instance.Init();
 
         // This is the world-space size of one local unit on this transform; with an overall scale
         // of 0.01 and no rotation it is (0.01, 0.01, 0.01).
