@@ -6,9 +6,9 @@ public class Pirate2BottomUICtrl : PrivateBottomUICtrl {
 
 
     protected override void OnClickSpinBtn() {
-        if(PriteSlotPlayerDataMannager.gameState != GameState.Idle &&
+        if(PriteSlotPlayerDataMannager.gameState != GameState.None &&
             PriteSlotPlayerDataMannager.gameState != GameState.ShowOtherSaemCountReward &&
-            PriteSlotPlayerDataMannager.slotsMachineState!=SlotsMachineState.None &&
+            PriteSlotPlayerDataMannager.slotsMachineState!=SlotsMachineState.Free &&
            !PriteSlotPlayerDataMannager.isReSlotReScroll) {
             SlotsMachineCtrl.instance.StartScrollLine();
         }
