@@ -289,7 +289,7 @@ public class BottomUICtrl : MonoBehaviour {
 
     protected virtual void OnClickSpinBtn()
     {
-        if (PriteSlotPlayerDataMannager.gameState != GameState.None && PriteSlotPlayerDataMannager.gameState != GameState.ShowOtherSaemCountReward && PriteSlotPlayerDataMannager.slotsMachineState != SlotsMachineState.None)
+        if (PriteSlotPlayerDataMannager.gameState != GameState.None && PriteSlotPlayerDataMannager.gameState != GameState.ShowOtherSaemCountReward && PriteSlotPlayerDataMannager.slotsMachineState != SlotsMachineState.Free)
         {
             SlotsMachineCtrl.instance.StartScrollLine();
         }

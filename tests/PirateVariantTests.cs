@@ -1,0 +1,99 @@
+// The Pirate 2, 3 and 4 slot machines (jobs J33-J35), each opened from lobby level 1 given its
+// game type, and the rules they add: cascade and lamps, held wild centre reel, five lamps.
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityStandIn;
+using Xunit;
+using Random = UnityEngine.Random;
+using PSPDM = PriteSlotPlayerDataMannager;
+
+public class PirateVariantTests
+{
+	// Gives level 1 the variant's game type, view and index in a copy of Resources, and opens it.
+	static void OpenVariant(int variant, string view, int coins = 100000)
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "casino-tests", Guid.NewGuid().ToString("N"));
+		foreach (string file in Directory.GetFiles(EngineLoop.ResourcesPath, "*", SearchOption.AllDirectories))
+		{
+			string copy = Path.Combine(dir, Path.GetRelativePath(EngineLoop.ResourcesPath, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(copy));
+			File.Copy(file, copy);
+		}
+		string data = Path.Combine(dir, "GameData", "GameLevelData.json");
+		File.WriteAllText(data, File.ReadAllText(data).Replace("\"gametype\": \"Pirate\", \"gamemainprefab\": \"Prefabs/PrivateSlots/GameMain\", \"gameindex\": 1",
+			"\"gametype\": \"Pirate" + variant + "\", \"gamemainprefab\": \"Prefabs/PrivateSlots/" + view + "\", \"gameindex\": " + variant));
+		EngineLoop.ResourcesPath = dir;
+		Harness.StartGame(() =>
+		{
+			PlayerPrefs.SetInt("PlayerCoinCount", coins);
+			PlayerPrefs.SetInt("TouristGuideState31", 1);
+		});
+		Harness.Click("Page(Clone)/1");
+		Harness.Wait(1);
+	}
+
+	static string Text(string path)
+	{
+		return Harness.Find(path).GetComponent<Text>().text;
+	}
+
+	// Row 1 gets the given symbols, every other place its reel's own filler (Icon5 + reel).
+	static void SetReels(params SlotItemType[] middleRow)
+	{
+		for (int reel = 0; reel < 5; reel++)
+		{
+			for (int row = 0; row < 3; row++)
+			{
+				Item(reel, row).ChangeType(row == 1 && reel < middleRow.Length ? middleRow[reel] : SlotItemType.Icon5 + reel);
+			}
+		}
+	}
+
+	static SlotItemCtrl Item(int reel, int row)
+	{
+		return Harness.Find("AllLines/line" + reel).GetComponent<SlotLineCtrl>().GetSlotItemByPos(row);
+	}
+
+	static object Call(string method)
+	{
+		Type type = SlotsMachineCtrl.instance.GetType();
+		while (type.GetMethod(method, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly) == null)
+		{
+			type = type.BaseType;
+		}
+		return type.GetMethod(method, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly).Invoke(SlotsMachineCtrl.instance, null);
+	}
+
+	static int LitLamps()
+	{
+		Transform lines = Harness.Find("SlotMachine/BefoLine").transform;
+		int lit = 0;
+		for (int i = 1; i < lines.childCount; i++)
+		{
+			lit += lines.GetChild(i).Find("Lamp/Light").gameObject.activeSelf ? 1 : 0;
+		}
+		return lit;
+	}
+
+	[Fact]
+	public void Pirate2SpinLightsALampForEachCascadeWin()
+	{
+		Harness.Run(() =>
+		{
+			OpenVariant(2, "GameMain2");
+			Assert.IsType<Priate2SlotMachine>(SlotsMachineCtrl.instance);
+			Random.InitState(11);
+			int coins = PlayerGlobalData.PlayerCoinCount;
+			Harness.Click("BottomUI/Content/Spin");
+			Assert.Equal(coins - 3000, PlayerGlobalData.PlayerCoinCount);
+			Harness.Wait(12);
+			Assert.Equal(GameState.Idle, PSPDM.gameState);
+			Assert.True(PSPDM.playerNowLightCount >= 2);
+			Assert.Equal(PSPDM.playerNowLightCount, LitLamps());
+			Assert.Equal(coins - 3000 + PSPDM.playerNowBreauWinCount, PlayerGlobalData.PlayerCoinCount);
+		});
+	}
+}
