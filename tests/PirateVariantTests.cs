@@ -96,4 +96,29 @@ public class PirateVariantTests
 			Assert.Equal(coins - 3000 + PSPDM.playerNowBreauWinCount, PlayerGlobalData.PlayerCoinCount);
 		});
 	}
+
+	[Fact]
+	public void Pirate2WinningSymbolsDropOutAndTheRefilledReelsPayAgain()
+	{
+		Harness.Run(() =>
+		{
+			OpenVariant(2, "GameMain2");
+			Random.InitState(5);
+			SetReels(SlotItemType.Icon1, SlotItemType.Icon1, SlotItemType.Icon1);
+			int coins = PlayerGlobalData.PlayerCoinCount;
+			Call("CheckCanRewardAndDoThing");
+			Assert.Equal(coins + 5000, PlayerGlobalData.PlayerCoinCount);
+			Assert.Equal(1, PSPDM.playerNowLightCount);
+			Harness.Wait(2.2f);
+			Assert.Equal(1, LitLamps());
+			Assert.Equal(SlotItemType.Icon5, Item(0, 1).itemType);
+			Assert.Equal(SlotItemType.Icon5, Item(0, 2).itemType);
+			Assert.Equal(SlotItemType.Icon8, Item(3, 1).itemType);
+			Harness.Wait(6);
+			Assert.Equal(2, LitLamps());
+			Assert.True(PSPDM.playerNowBreauWinCount > 5000);
+			Assert.Equal(coins + PSPDM.playerNowBreauWinCount, PlayerGlobalData.PlayerCoinCount);
+			Assert.Equal(PlayerGlobalData.GetMonoyString(PSPDM.playerNowBreauWinCount), Text("BottomUI/Content/PlayerWin"));
+		});
+	}
 }
