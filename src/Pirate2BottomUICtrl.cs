@@ -17,7 +17,7 @@ public class Pirate2BottomUICtrl : PrivateBottomUICtrl {
 
     protected override void OnAutoSpinFinish() {
         PriteSlotPlayerDataMannager.autoIsMaxBet = false;
-        if (PriteSlotPlayerDataMannager.gameState != GameState.Idle&&!PriteSlotPlayerDataMannager.isReSlotReScroll) {
+        if (PriteSlotPlayerDataMannager.gameState != GameState.None&&!PriteSlotPlayerDataMannager.isReSlotReScroll) {
             Interactable(true);
         }
         m_AutoTimes.SetActive(false);

@@ -278,7 +278,7 @@ public class Priate2SlotMachine : SlotsMachineCtrl {
                 }, 3);
             }
             else {
-                if (PriteSlotPlayerDataMannager.slotsMachineState == SlotsMachineState.None) {
+                if (PriteSlotPlayerDataMannager.slotsMachineState == SlotsMachineState.Free) {
                     PriteSlotPlayerDataMannager.slotFreeSpinTime--;
                     if (PriteSlotPlayerDataMannager.slotFreeSpinTime < 1) {
                         PriteSlotPlayerDataMannager.slotsMachineState = SlotsMachineState.None;

@@ -121,4 +121,72 @@ public class PirateVariantTests
 			Assert.Equal(PlayerGlobalData.GetMonoyString(PSPDM.playerNowBreauWinCount), Text("BottomUI/Content/PlayerWin"));
 		});
 	}
+
+	[Fact]
+	public void Pirate2ThreeLampsOfferASpinForGemsThatKeepsThemUnlessMuted()
+	{
+		Harness.Run(() =>
+		{
+			OpenVariant(2, "GameMain2");
+			Random.InitState(2);
+			int coins = PlayerGlobalData.PlayerCoinCount;
+			PSPDM.playerNowLightCount = 3;
+			SlotsMachineCtrl.instance.DoFinishScrollOtherThingIsOver();
+			Harness.Wait(0.5f);
+			Assert.Equal("3", Text("AskBuySpinTimesUI/Content/LapmCount"));
+			Assert.Equal("2", Text("AskBuySpinTimesUI/Content/UseGems"));
+			Harness.Click("AskBuySpinTimesUI/Content/Yes");
+			Harness.Wait(0.4f);
+			Assert.Null(Harness.Find("AskBuySpinTimesUI"));
+			Assert.Equal(8f, PlayerGlobalData.PlayerDiamonCount);
+			Assert.Equal(GameState.Scrolling, PSPDM.gameState);
+			Assert.Equal(coins, PlayerGlobalData.PlayerCoinCount);
+			Assert.Equal(3, PSPDM.playerNowLightCount);
+			Harness.Wait(12);
+			PSPDM.playerNowLightCount = 3;
+			SlotsMachineCtrl.instance.DoFinishScrollOtherThingIsOver();
+			Harness.Wait(0.5f);
+			Harness.Click("AskBuySpinTimesUI/Content/Toggle");
+			Harness.Click("AskBuySpinTimesUI/Content/No");
+			Harness.Wait(0.4f);
+			Assert.Equal(0, PSPDM.playerNowLightCount);
+			Assert.Equal(GameState.Idle, PSPDM.gameState);
+			PSPDM.playerNowLightCount = 3;
+			SlotsMachineCtrl.instance.DoFinishScrollOtherThingIsOver();
+			Harness.Wait(0.5f);
+			Assert.Null(Harness.Find("AskBuySpinTimesUI"));
+			Assert.Equal(0, PSPDM.playerNowLightCount);
+			Assert.Equal(8f, PlayerGlobalData.PlayerDiamonCount);
+		});
+	}
+
+	[Fact]
+	public void Pirate2MoreThanThreeLampsGiveFreeSpinsWhichEnd()
+	{
+		Harness.Run(() =>
+		{
+			OpenVariant(2, "GameMain2");
+			Random.InitState(3);
+			int coins = PlayerGlobalData.PlayerCoinCount;
+			int won = 0;
+			SlotsMachineCtrl.instance.onSlotScrollFinish.AddListener(() => won += PSPDM.playerNowSingleWinCount);
+			PSPDM.playerNowLightCount = 4;
+			SlotsMachineCtrl.instance.DoFinishScrollOtherThingIsOver();
+			Assert.Equal("10 Free Spins", Text("ToolsUI/FreeWin(Clone)/Content/FreeCount"));
+			Harness.Wait(3.1f);
+			Assert.Equal(SlotsMachineState.Free, PSPDM.slotsMachineState);
+			Assert.Equal(GameOpretionState.Auto, PSPDM.gameOpretionSate);
+			Assert.NotNull(Harness.Find("BottomUI/Content/FreeSpin"));
+			while (PSPDM.gameOpretionSate == GameOpretionState.Auto || PSPDM.gameState != GameState.Idle)
+			{
+				Harness.Wait(1);
+			}
+			Assert.True(PlayerGlobalData.PlayerCoinCount >= coins + won);
+			Assert.Equal(SlotsMachineState.None, PSPDM.slotsMachineState);
+			Assert.Null(Harness.Find("BottomUI/Content/FreeSpin"));
+			coins = PlayerGlobalData.PlayerCoinCount;
+			Harness.Click("BottomUI/Content/Spin");
+			Assert.Equal(coins - 3000, PlayerGlobalData.PlayerCoinCount);
+		});
+	}
 }
