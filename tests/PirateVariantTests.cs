@@ -189,4 +189,55 @@ public class PirateVariantTests
 			Assert.Equal(coins - 3000, PlayerGlobalData.PlayerCoinCount);
 		});
 	}
+
+	static bool Box(int reel, string box)
+	{
+		return Harness.Find("SlotMachine/BefoLine").transform.GetChild(reel + 1).Find(box).gameObject.activeSelf;
+	}
+
+	[Fact]
+	public void Pirate3SpinSometimesRespinsTheFifthReel()
+	{
+		Harness.Run(() =>
+		{
+			OpenVariant(3, "GameMain3");
+			Assert.IsType<Priate3SlotMachine>(SlotsMachineCtrl.instance);
+			SetReels(SlotItemType.Icon1, SlotItemType.Icon1, SlotItemType.Icon1);
+			PSPDM.playerNowSpinTime = 10;
+			Random.InitState(4);
+			int coins = PlayerGlobalData.PlayerCoinCount;
+			Harness.Click("BottomUI/Content/Spin");
+			Assert.Equal(coins - 3000, PlayerGlobalData.PlayerCoinCount);
+			Harness.Wait(3);
+			Assert.True(Box(4, "ColorBox"));
+			Harness.Wait(2.5f);
+			Assert.False(Box(4, "ColorBox"));
+			Harness.Wait(8);
+			Assert.Equal(GameState.Idle, PSPDM.gameState);
+			Assert.Equal(coins - 3000 + PSPDM.playerNowBreauWinCount, PlayerGlobalData.PlayerCoinCount);
+		});
+	}
+
+	[Fact]
+	public void Pirate3AllWildCentreReelIsHeldWhileTheOthersSpin()
+	{
+		Harness.Run(() =>
+		{
+			OpenVariant(3, "GameMain3");
+			SetReels(SlotItemType.Icon5, SlotItemType.Icon6, SlotItemType.EveryThing);
+			Item(2, 0).ChangeType(SlotItemType.EveryThing);
+			Item(2, 2).ChangeType(SlotItemType.EveryThing);
+			Call("CheckWildCenter");
+			Assert.True(Box(2, "YellowBox"));
+			Harness.Wait(3);
+			Assert.Equal(GameState.Idle, PSPDM.gameState);
+			Harness.Click("BottomUI/Content/Spin");
+			Harness.Wait(2.5f);
+			Assert.True(Box(2, "YellowBox"));
+			Harness.Wait(1.5f);
+			Assert.False(Box(2, "YellowBox"));
+			Assert.True(Item(2, 0).itemType == SlotItemType.EveryThing && Item(2, 1).itemType == SlotItemType.EveryThing && Item(2, 2).itemType == SlotItemType.EveryThing);
+			Assert.False(Item(0, 0).itemType == SlotItemType.Icon5 && Item(0, 1).itemType == SlotItemType.Icon5 && Item(0, 2).itemType == SlotItemType.Icon5);
+		});
+	}
 }
