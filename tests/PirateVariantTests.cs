@@ -240,4 +240,96 @@ public class PirateVariantTests
 			Assert.False(Item(0, 0).itemType == SlotItemType.Icon5 && Item(0, 1).itemType == SlotItemType.Icon5 && Item(0, 2).itemType == SlotItemType.Icon5);
 		});
 	}
+
+	static object Field(object target, string name)
+	{
+		return target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(target);
+	}
+
+	[Fact]
+	public void Pirate4SpinsOnClickAutoSpinsOnHoldAndHomeClosesIt()
+	{
+		Harness.Run(() =>
+		{
+			OpenVariant(4, "Priate4SlotMian");
+			Assert.IsType<Pirate4MachineCtrl>(SlotsMachineCtrl.instance);
+			int coins = PlayerGlobalData.PlayerCoinCount;
+			Harness.Click("BottomUI/Content/Spin");
+			Assert.Equal(coins - 3000, PlayerGlobalData.PlayerCoinCount);
+			Harness.Wait(8);
+			EngineLoop.Hold("BottomUI/Content/Spin", 1.2f);
+			Assert.Equal(GameOpretionState.Auto, PSPDM.gameOpretionSate);
+			Assert.Null(Harness.Find("BottomUI/Content/Spin"));
+			Harness.Wait(8);
+			Assert.True(PSPDM.playerNowSpinTime > 2);
+			Harness.Click("BottomUI/Content/AutoSpin");
+			Assert.Equal(GameOpretionState.Player, PSPDM.gameOpretionSate);
+			Assert.NotNull(Harness.Find("BottomUI/Content/Spin"));
+			Harness.Wait(8);
+			PSPDM.playerNowGetMapCount = 0;
+			Harness.Click("TopBar/Home");
+			Harness.Wait(1);
+			Assert.Null(Harness.Find("Canvas/Priate4SlotMian"));
+			Assert.NotNull(Harness.Find("Canvas/Dating/LevelList"));
+		});
+	}
+
+	[Fact]
+	public void Pirate4BigWinSymbolTogglesItsReelsLampFirstWithATip()
+	{
+		Harness.Run(() =>
+		{
+			OpenVariant(4, "Priate4SlotMian");
+			bool[] lamps = (bool[])Field(Field(SlotsMachineCtrl.instance, "_slot4RewardClat"), "lampStates");
+			SetReels();
+			Item(1, 0).ChangeType(SlotItemType.BigWinIcon);
+			Call("CheckCanRewardAndDoThing");
+			Harness.Wait(0.5f);
+			Harness.Click("FiveLampTipUI/Content/BackGame");
+			Harness.Wait(1.5f);
+			Assert.Null(Harness.Find("FiveLampTipUI"));
+			Assert.True(lamps[1]);
+			Assert.True(Harness.Find("SlotMachine/BefoLine").transform.GetChild(2).Find("Lamp/Light").gameObject.activeSelf);
+			Assert.Equal(GameState.Idle, PSPDM.gameState);
+			Call("CheckCanRewardAndDoThing");
+			Harness.Wait(0.5f);
+			Assert.Null(Harness.Find("FiveLampTipUI"));
+			Harness.Wait(1);
+			Assert.False(lamps[1]);
+			Assert.Equal(0, LitLamps());
+		});
+	}
+
+	[Fact]
+	public void Pirate4FiveLampsMultiplyLineWinsForTwoMinutes()
+	{
+		Harness.Run(() =>
+		{
+			OpenVariant(4, "Priate4SlotMian");
+			Random.InitState(1);
+			bool[] lamps = (bool[])Field(Field(SlotsMachineCtrl.instance, "_slot4RewardClat"), "lampStates");
+			typeof(Pirate4MachineCtrl).GetField("_isShowFiveLampTip", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(SlotsMachineCtrl.instance, false);
+			lamps[0] = lamps[1] = lamps[2] = lamps[3] = true;
+			SetReels();
+			Item(4, 2).ChangeType(SlotItemType.BigWinIcon);
+			Call("CheckCanRewardAndDoThing");
+			Harness.Wait(1.1f);
+			Assert.StartsWith("big win 119.", Text("Pirate4ToolsUI/BigWinTip/FreeTip/Text"));
+			int times = (int)Field(SlotsMachineCtrl.instance, "_bigWinPayOutTimes");
+			Assert.Contains(times, new[] { 2, 3, 5, 10 });
+			SetReels(SlotItemType.Icon1, SlotItemType.Icon1, SlotItemType.Icon1);
+			int coins = PlayerGlobalData.PlayerCoinCount;
+			Call("CheckCanRewardAndDoThing");
+			Assert.Equal(coins + 5000 * times, PlayerGlobalData.PlayerCoinCount);
+			Harness.Wait(100);
+			Assert.StartsWith("big win 1", Text("Pirate4ToolsUI/BigWinTip/FreeTip/Text"));
+			Harness.Wait(21);
+			Assert.Null(Harness.Find("Pirate4ToolsUI/BigWinTip"));
+			Assert.DoesNotContain(true, lamps);
+			SetReels(SlotItemType.Icon1, SlotItemType.Icon1, SlotItemType.Icon1);
+			coins = PlayerGlobalData.PlayerCoinCount;
+			Call("CheckCanRewardAndDoThing");
+			Assert.Equal(coins + 5000, PlayerGlobalData.PlayerCoinCount);
+		});
+	}
 }
