@@ -122,7 +122,7 @@ public class BottomUICtrl : MonoBehaviour {
     private void OnAutoSpinReSpin()
     {
         m_AutoTimesText.text = PriteSlotPlayerDataMannager.autoSpinTime.ToString();
-        if (PriteSlotPlayerDataMannager.slotsMachineState == SlotsMachineState.None)
+        if (PriteSlotPlayerDataMannager.slotsMachineState == SlotsMachineState.Free)
         {
             m_FreeSpinText.text = PriteSlotPlayerDataMannager.slotFreeSpinTime.ToString();
         }

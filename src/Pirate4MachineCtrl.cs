@@ -235,7 +235,7 @@ public class Pirate4MachineCtrl : SlotsMachineCtrl
     private void SetBigWinTimes()
     {
         var value = UnityEngine.Random.value;
-        if (value < 0.5f)
+        if (value < 1f)
         {
             _bigWinPayOutTimes = 2;
         }

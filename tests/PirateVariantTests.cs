@@ -306,7 +306,7 @@ public class PirateVariantTests
 		Harness.Run(() =>
 		{
 			OpenVariant(4, "Priate4SlotMian");
-			Random.InitState(1);
+			Random.InitState(3);
 			bool[] lamps = (bool[])Field(Field(SlotsMachineCtrl.instance, "_slot4RewardClat"), "lampStates");
 			typeof(Pirate4MachineCtrl).GetField("_isShowFiveLampTip", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(SlotsMachineCtrl.instance, false);
 			lamps[0] = lamps[1] = lamps[2] = lamps[3] = true;
@@ -330,6 +330,20 @@ public class PirateVariantTests
 			coins = PlayerGlobalData.PlayerCoinCount;
 			Call("CheckCanRewardAndDoThing");
 			Assert.Equal(coins + 5000, PlayerGlobalData.PlayerCoinCount);
+		});
+	}
+
+	[Fact]
+	public void Pirate4FreeSpinsShowTheirCount()
+	{
+		Harness.Run(() =>
+		{
+			OpenVariant(4, "Priate4SlotMian");
+			SetReels(SlotItemType.Scatter, SlotItemType.Scatter, SlotItemType.Scatter);
+			Call("CheckCanRewardAndDoThing");
+			Harness.Wait(2.5f);
+			Assert.Equal(SlotsMachineState.Free, PSPDM.slotsMachineState);
+			Assert.Equal("5", Text("BottomUI/Content/FreeSpin/Times"));
 		});
 	}
 }
