@@ -6,9 +6,9 @@ public class Pirate2BottomUICtrl : PrivateBottomUICtrl {
 
 
     protected override void OnClickSpinBtn() {
-        if(PriteSlotPlayerDataMannager.gameState != GameState.Idle &&
+        if(PriteSlotPlayerDataMannager.gameState != GameState.None &&
             PriteSlotPlayerDataMannager.gameState != GameState.ShowOtherSaemCountReward &&
-            PriteSlotPlayerDataMannager.slotsMachineState!=SlotsMachineState.None &&
+            PriteSlotPlayerDataMannager.slotsMachineState!=SlotsMachineState.Free &&
            !PriteSlotPlayerDataMannager.isReSlotReScroll) {
             SlotsMachineCtrl.instance.StartScrollLine();
         }
@@ -17,7 +17,7 @@ public class Pirate2BottomUICtrl : PrivateBottomUICtrl {
 
     protected override void OnAutoSpinFinish() {
         PriteSlotPlayerDataMannager.autoIsMaxBet = false;
-        if (PriteSlotPlayerDataMannager.gameState != GameState.Idle&&!PriteSlotPlayerDataMannager.isReSlotReScroll) {
+        if (PriteSlotPlayerDataMannager.gameState != GameState.None&&!PriteSlotPlayerDataMannager.isReSlotReScroll) {
             Interactable(true);
         }
         m_AutoTimes.SetActive(false);
