@@ -84,7 +84,7 @@ public class HostTests
 		Harness.StartGame(() => { Random.InitState(7); TouristGuideManager.SetTouristGuideState(TouristGuideManager.jumpTouristGuideIndex, 1); });
 		System.Collections.Hashtable level = PlayerGlobalData.GetLevelDataBylevel(1);
 		level["gametype"] = "Pirate2";
-		level["gamemainprefab"] = "Prefabs/PrivateSlots/Pirate2/GameMain";
+		level["gamemainprefab"] = "Prefabs/PrivateSlots/GameMain2";
 		Harness.Click("Page(Clone)/1");
 		Harness.Wait(1);
 	}
@@ -95,7 +95,7 @@ public class HostTests
 		Harness.Run(() =>
 		{
 			OpenPirate2Level();
-			Assert.Equal("bg", Harness.Find("GameMain/Background/BackGround").GetComponent<Image>().overrideSprite.name);
+			Assert.Equal("bg", Harness.Find("GameMain2/Background/BackGround").GetComponent<Image>().overrideSprite.name);
 			Transform head = Harness.Find("SmallAnimation/1(Clone)/Fish/Head").transform;
 			Transform follower = Harness.Find("1(Clone)/Fish/Fish1").transform;
 			Transform boat = Harness.Find("1(Clone)/Ship/Boat").transform;
@@ -119,17 +119,17 @@ public class HostTests
 		{
 			OpenPirate2Level();
 			Assert.Null(Harness.Find("TestUI/Content"));
-			Harness.Click("GameMain/TestUI/Open");
+			Harness.Click("GameMain2/TestUI/Open");
 			EngineLoop.Type("TestUI/Content/StartCoin", "300");
 			Harness.Click("TestUI/Content/Start");
 			Assert.Equal(0, PlayerPrefs.GetInt("PlayerCurrentLevel", 0));
 			Harness.Wait(35);
-			LineRenderer chart = Harness.Find("GameMain/ChartLine").GetComponent<LineRenderer>();
+			LineRenderer chart = Harness.Find("GameMain2/ChartLine").GetComponent<LineRenderer>();
 			string runs = Harness.Find("TestUI/Content/RunTimes").GetComponent<Text>().text;
 			Assert.StartsWith("次数：", runs);
 			Assert.Equal(chart.positionCount.ToString(), runs.Substring(3));
 			Assert.StartsWith("灯数：[1:", Harness.Find("TestUI/Content/Light").GetComponent<Text>().text);
-			Harness.Click("GameMain/TestUI/Open");
+			Harness.Click("GameMain2/TestUI/Open");
 			Assert.Equal(0, chart.positionCount);
 			Assert.Null(Harness.Find("TestUI/Content"));
 		});
