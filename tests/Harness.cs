@@ -68,6 +68,8 @@ public static class Harness
 		GameContext context = new GameContext();
 		try
 		{
+			// A fixed seed, so that a run repeats; a test may set its own.
+			context.LoadFromAssemblyName(typeof(UnityEngine.Random).Assembly.GetName()).GetType("UnityEngine.Random").GetMethod("InitState").Invoke(null, new object[] { 0 });
 			MethodInfo method = body.Method;
 			Type type = context.LoadFromAssemblyName(typeof(Harness).Assembly.GetName()).GetType(method.DeclaringType.FullName, true);
 			MethodInfo copy = type.GetMethod(method.Name, BindingFlags.Static | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);

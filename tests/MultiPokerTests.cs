@@ -46,6 +46,7 @@ public class MultiPokerTests
 	{
 		Harness.Run(() =>
 		{
+			Random.InitState(1);
 			Harness.StartGame(() => PlayerPrefs.SetInt("PlayerCurrentLevel", 4));
 			Harness.Click("Page(Clone)/7");
 			Harness.Wait(1);
