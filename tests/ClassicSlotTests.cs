@@ -2,7 +2,6 @@
 // back to the lobby), and the rules they rest on: rows matched against GameData/ClassSlotConfig,
 // each variant's trigger and pay, the CS7 diamond-point bands.
 using System;
-using System.IO;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -18,26 +17,12 @@ public class ClassicSlotTests
 	{
 		if (n > 1)
 		{
-			string dir = Path.Combine(Path.GetTempPath(), "casino-tests", Guid.NewGuid().ToString("N"));
-			CopyDir(Path.Combine(AppContext.BaseDirectory, "Resources"), dir);
-			string file = Path.Combine(dir, "GameData", "GameLevelData.json");
-			File.WriteAllText(file, File.ReadAllText(file).Replace("Level/MainGameUI\", \"gameindex\": 1", "Level/MainGameUI" + n + "\", \"gameindex\": " + n));
-			EngineLoop.ResourcesPath = dir;
+			Harness.EditLevelData(data => data.Replace("Level/MainGameUI\", \"gameindex\": 1", "Level/MainGameUI" + n + "\", \"gameindex\": " + n));
 		}
 		UnityEngine.Random.InitState(n);
 		Harness.StartGame(() => { PlayerPrefs.SetInt("TouristGuideState30", 1); if (seed != null) seed(); });
 		Harness.Click("Page(Clone)/2");
 		Harness.Wait(1);
-	}
-
-	static void CopyDir(string from, string to)
-	{
-		foreach (string f in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-		{
-			string target = Path.Combine(to, Path.GetRelativePath(from, f));
-			Directory.CreateDirectory(Path.GetDirectoryName(target));
-			File.Copy(f, target);
-		}
 	}
 
 	static SlotItemCtrl Cell(int reel, int row)

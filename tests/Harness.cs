@@ -33,6 +33,22 @@ public static class Harness
 		EngineLoop.Run(seconds);
 	}
 
+	// Plays on a copy of the game's data whose GameLevelData is edited, as a player edits the
+	// build's copy to put another game type or variant on a level.
+	public static void EditLevelData(Func<string, string> edit)
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "casino-tests", Guid.NewGuid().ToString("N"));
+		foreach (string file in Directory.GetFiles(EngineLoop.ResourcesPath, "*", SearchOption.AllDirectories))
+		{
+			string copy = Path.Combine(dir, Path.GetRelativePath(EngineLoop.ResourcesPath, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(copy));
+			File.Copy(file, copy);
+		}
+		string data = Path.Combine(dir, "GameData", "GameLevelData.json");
+		File.WriteAllText(data, edit(File.ReadAllText(data)));
+		EngineLoop.ResourcesPath = dir;
+	}
+
 	public static void Click(string path)
 	{
 		Assert.True(EngineLoop.Click(path), "no active button at " + path);

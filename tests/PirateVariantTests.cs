@@ -1,7 +1,6 @@
 // The Pirate 2, 3 and 4 slot machines (jobs J33-J35), each opened from lobby level 1 given its
 // game type, and the rules they add: cascade and lamps, held wild centre reel, five lamps.
 using System;
-using System.IO;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -15,17 +14,8 @@ public class PirateVariantTests
 	// Gives level 1 the variant's game type, view and index in a copy of Resources, and opens it.
 	static void OpenVariant(int variant, string view, int coins = 100000)
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "casino-tests", Guid.NewGuid().ToString("N"));
-		foreach (string file in Directory.GetFiles(EngineLoop.ResourcesPath, "*", SearchOption.AllDirectories))
-		{
-			string copy = Path.Combine(dir, Path.GetRelativePath(EngineLoop.ResourcesPath, file));
-			Directory.CreateDirectory(Path.GetDirectoryName(copy));
-			File.Copy(file, copy);
-		}
-		string data = Path.Combine(dir, "GameData", "GameLevelData.json");
-		File.WriteAllText(data, File.ReadAllText(data).Replace("\"gametype\": \"Pirate\", \"gamemainprefab\": \"Prefabs/PrivateSlots/GameMain\", \"gameindex\": 1",
+		Harness.EditLevelData(data => data.Replace("\"gametype\": \"Pirate\", \"gamemainprefab\": \"Prefabs/PrivateSlots/GameMain\", \"gameindex\": 1",
 			"\"gametype\": \"Pirate" + variant + "\", \"gamemainprefab\": \"Prefabs/PrivateSlots/" + view + "\", \"gameindex\": " + variant));
-		EngineLoop.ResourcesPath = dir;
 		Harness.StartGame(() =>
 		{
 			PlayerPrefs.SetInt("PlayerCoinCount", coins);
