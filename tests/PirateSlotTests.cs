@@ -29,7 +29,7 @@ public class PirateSlotTests
 	}
 
 	// Fills the three visible rows: every reel shows its own filler (Icon5 + reel), then row 1 gets the given symbols.
-	static void SetReels(params SlotItemType[] middleRow)
+	internal static void SetReels(params SlotItemType[] middleRow)
 	{
 		for (int reel = 0; reel < 5; reel++)
 		{

@@ -30,18 +30,6 @@ public class PirateVariantTests
 		return Harness.Find(path).GetComponent<Text>().text;
 	}
 
-	// Row 1 gets the given symbols, every other place its reel's own filler (Icon5 + reel).
-	static void SetReels(params SlotItemType[] middleRow)
-	{
-		for (int reel = 0; reel < 5; reel++)
-		{
-			for (int row = 0; row < 3; row++)
-			{
-				Item(reel, row).ChangeType(row == 1 && reel < middleRow.Length ? middleRow[reel] : SlotItemType.Icon5 + reel);
-			}
-		}
-	}
-
 	static SlotItemCtrl Item(int reel, int row)
 	{
 		return Harness.Find("AllLines/line" + reel).GetComponent<SlotLineCtrl>().GetSlotItemByPos(row);
@@ -94,7 +82,7 @@ public class PirateVariantTests
 		{
 			OpenVariant(2, "GameMain2");
 			Random.InitState(5);
-			SetReels(SlotItemType.Icon1, SlotItemType.Icon1, SlotItemType.Icon1);
+			PirateSlotTests.SetReels(SlotItemType.Icon1, SlotItemType.Icon1, SlotItemType.Icon1);
 			int coins = PlayerGlobalData.PlayerCoinCount;
 			Call("CheckCanRewardAndDoThing");
 			Assert.Equal(coins + 5000, PlayerGlobalData.PlayerCoinCount);
@@ -192,7 +180,7 @@ public class PirateVariantTests
 		{
 			OpenVariant(3, "GameMain3");
 			Assert.IsType<Priate3SlotMachine>(SlotsMachineCtrl.instance);
-			SetReels(SlotItemType.Icon1, SlotItemType.Icon1, SlotItemType.Icon1);
+			PirateSlotTests.SetReels(SlotItemType.Icon1, SlotItemType.Icon1, SlotItemType.Icon1);
 			PSPDM.playerNowSpinTime = 10;
 			Random.InitState(4);
 			int coins = PlayerGlobalData.PlayerCoinCount;
@@ -214,7 +202,7 @@ public class PirateVariantTests
 		Harness.Run(() =>
 		{
 			OpenVariant(3, "GameMain3");
-			SetReels(SlotItemType.Icon5, SlotItemType.Icon6, SlotItemType.EveryThing);
+			PirateSlotTests.SetReels(SlotItemType.Icon5, SlotItemType.Icon6, SlotItemType.EveryThing);
 			Item(2, 0).ChangeType(SlotItemType.EveryThing);
 			Item(2, 2).ChangeType(SlotItemType.EveryThing);
 			Call("CheckWildCenter");
@@ -271,7 +259,7 @@ public class PirateVariantTests
 		{
 			OpenVariant(4, "Priate4SlotMian");
 			bool[] lamps = (bool[])Field(Field(SlotsMachineCtrl.instance, "_slot4RewardClat"), "lampStates");
-			SetReels();
+			PirateSlotTests.SetReels();
 			Item(1, 0).ChangeType(SlotItemType.BigWinIcon);
 			Call("CheckCanRewardAndDoThing");
 			Harness.Wait(0.5f);
@@ -300,14 +288,14 @@ public class PirateVariantTests
 			bool[] lamps = (bool[])Field(Field(SlotsMachineCtrl.instance, "_slot4RewardClat"), "lampStates");
 			typeof(Pirate4MachineCtrl).GetField("_isShowFiveLampTip", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(SlotsMachineCtrl.instance, false);
 			lamps[0] = lamps[1] = lamps[2] = lamps[3] = true;
-			SetReels();
+			PirateSlotTests.SetReels();
 			Item(4, 2).ChangeType(SlotItemType.BigWinIcon);
 			Call("CheckCanRewardAndDoThing");
 			Harness.Wait(1.1f);
 			Assert.StartsWith("big win 119.", Text("Pirate4ToolsUI/BigWinTip/FreeTip/Text"));
 			int times = (int)Field(SlotsMachineCtrl.instance, "_bigWinPayOutTimes");
 			Assert.Contains(times, new[] { 2, 3, 5, 10 });
-			SetReels(SlotItemType.Icon1, SlotItemType.Icon1, SlotItemType.Icon1);
+			PirateSlotTests.SetReels(SlotItemType.Icon1, SlotItemType.Icon1, SlotItemType.Icon1);
 			int coins = PlayerGlobalData.PlayerCoinCount;
 			Call("CheckCanRewardAndDoThing");
 			Assert.Equal(coins + 5000 * times, PlayerGlobalData.PlayerCoinCount);
@@ -316,7 +304,7 @@ public class PirateVariantTests
 			Harness.Wait(21);
 			Assert.Null(Harness.Find("Pirate4ToolsUI/BigWinTip"));
 			Assert.DoesNotContain(true, lamps);
-			SetReels(SlotItemType.Icon1, SlotItemType.Icon1, SlotItemType.Icon1);
+			PirateSlotTests.SetReels(SlotItemType.Icon1, SlotItemType.Icon1, SlotItemType.Icon1);
 			coins = PlayerGlobalData.PlayerCoinCount;
 			Call("CheckCanRewardAndDoThing");
 			Assert.Equal(coins + 5000, PlayerGlobalData.PlayerCoinCount);
@@ -329,7 +317,7 @@ public class PirateVariantTests
 		Harness.Run(() =>
 		{
 			OpenVariant(4, "Priate4SlotMian");
-			SetReels(SlotItemType.Scatter, SlotItemType.Scatter, SlotItemType.Scatter);
+			PirateSlotTests.SetReels(SlotItemType.Scatter, SlotItemType.Scatter, SlotItemType.Scatter);
 			Call("CheckCanRewardAndDoThing");
 			Harness.Wait(2.5f);
 			Assert.Equal(SlotsMachineState.Free, PSPDM.slotsMachineState);
