@@ -1,9 +1,12 @@
 /*
  * Stand-in for the game's bridge to the device (installed-app check, feedback e-mail, camera or
- * gallery photo), which is native code not part of this build. No app is ever installed, an
- * e-mail is only logged, and no photo is ever taken: TakePhoto logs and calls back at once without
- * writing the file, so the caller finds no new picture.
+ * gallery photo), which is native code not part of this build. The installed apps are the packages
+ * listed in installedApps.txt in the data folder (one a line, read at each check; none when it is
+ * missing), an e-mail is only logged, and no photo is ever taken: TakePhoto logs and calls back at
+ * once without writing the file, so the caller finds no new picture.
  */
+using System;
+using System.IO;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -11,7 +14,8 @@ public class SDKManager : SingleObject<SDKManager>
 {
     public bool IsInstallApp(string packageName)
     {
-        return false;
+        string path = Application.persistentDataPath + "/installedApps.txt";
+        return File.Exists(path) && Array.IndexOf(File.ReadAllLines(path), packageName) >= 0;
     }
 
     public void SendEmail()

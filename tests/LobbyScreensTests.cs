@@ -181,6 +181,39 @@ public class LobbyScreensTests
 		});
 	}
 
+	// The store page takes focus away; the player installs the app, and the next command brings focus back.
+	[Fact]
+	public void EarnTipAppInstalledFromItsStorePagePaysOnReturn()
+	{
+		Harness.Run(() =>
+		{
+			Harness.StartGame();
+			Harness.Click("EarnChipsPopup/EarnButton");
+			Harness.Click("EarnTip/Content/App/Grid/2");
+			System.IO.File.WriteAllText(Application.persistentDataPath + "/installedApps.txt", "com.cyrevan.vegasslots\n");
+			EngineLoop.Focus(true);
+			Harness.Wait(3);
+			Assert.Equal("1000", Text("ShowRewardCoinUI/Content/GetCount"));
+			Assert.Equal(3000, PlayerGlobalData.PlayerCoinCount);
+			Assert.Null(Harness.Find("EarnTip/Content/App/Grid/2"));
+		});
+	}
+
+	[Fact]
+	public void EarnTipAppListedWithoutAStoreVisitIsHiddenAndPaysNothing()
+	{
+		Harness.Run(() =>
+		{
+			Harness.StartGame();
+			System.IO.File.WriteAllText(Application.persistentDataPath + "/installedApps.txt", "com.cyrevan.bingoarena\n");
+			Harness.Click("EarnChipsPopup/EarnButton");
+			Harness.Wait(3);
+			Assert.Null(Harness.Find("EarnTip/Content/App/Grid/3"));
+			Assert.Null(Harness.Find("Canvas/ShowRewardCoinUI"));
+			Assert.Equal(2000, PlayerGlobalData.PlayerCoinCount);
+		});
+	}
+
 	[Fact]
 	public void FourHourRewardShowsAmountAddsCoinsAndSureCloses()
 	{

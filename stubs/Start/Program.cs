@@ -10,6 +10,8 @@
  *   key Escape        press a key (the Android back key is Escape)
  *   show [PATH]       print the active tree, with texts, from PATH or the scene root
  *   quit              end the program
+ * A URL opened by the game takes the player away (the game loses focus); the next command brings
+ * the player back (focus returns).
  * "--scene video-poker" before the script starts the video-poker scene (its lobby and type select)
  * instead of the casino's start scene.
  */
@@ -56,6 +58,7 @@ public static class Program
 				continue;
 			}
 			Console.WriteLine("> " + line);
+			EngineLoop.Focus(true);
 			if (!Execute(line) || EngineLoop.QuitRequested)
 			{
 				break;

@@ -18,7 +18,7 @@ namespace UnityStandIn
 		static readonly List<Action> nextFrame = new List<Action>();
 		static string dataPath, resourcesPath;
 		internal static double time;
-		static bool inFrame;
+		static bool inFrame, focused = true;
 		// The frame that work belongs to: between frames, the last one run (so "next frame" is the coming one).
 		internal static int CurrentFrame => inFrame ? FrameCount : FrameCount - 1;
 
@@ -72,6 +72,7 @@ namespace UnityStandIn
 			Time.deltaTime = Time.unscaledDeltaTime = FrameStep;
 			QuitRequested = false;
 			inFrame = false;
+			focused = true;
 		}
 
 		public static void Frame()
@@ -230,6 +231,19 @@ namespace UnityStandIn
 			Run(seconds);
 			foreach (var h in go.GetComponents<UnityEngine.EventSystems.IPointerUpHandler>()) h.OnPointerUp(data);
 			return true;
+		}
+
+		// The game loses focus (a URL opened in another app) or gets it back (the player's next command):
+		// each change sends OnApplicationFocus(bool) to the enabled components that have it.
+		public static void Focus(bool focus)
+		{
+			if (focus == focused) return;
+			focused = focus;
+			foreach (Component c in new List<Component>(Lifecycle.Enabled))
+			{
+				System.Reflection.MethodInfo m = c.enabledCalled && !c.destroyed ? Lifecycle.FindMethod(c.GetType(), "OnApplicationFocus", new[] { typeof(bool) }) : null;
+				if (m != null) Lifecycle.Call(m, c, new object[] { focus });
+			}
 		}
 
 		// Types text into the InputField at path and ends the edit, as a player does.

@@ -83,7 +83,7 @@ namespace UnityEngine
 		public static bool runInBackground { get; set; }
 		public static string persistentDataPath { get { Directory.CreateDirectory(EngineLoop.DataPath); return EngineLoop.DataPath; } }
 		public static void Quit() { EngineLoop.QuitRequested = true; EngineLoop.Write("Application.Quit"); }
-		public static void OpenURL(string url) => EngineLoop.Write("Application.OpenURL " + url);
+		public static void OpenURL(string url) { EngineLoop.Write("Application.OpenURL " + url); EngineLoop.Focus(false); }
 	}
 
 	public static class SleepTimeout
