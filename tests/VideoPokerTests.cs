@@ -163,6 +163,22 @@ public class VideoPokerTests
 	}
 
 	[Fact]
+	public void DragOnTheDenominationWheelSetsTheNextDealsStake()
+	{
+		Harness.Run(() =>
+		{
+			OpenOneHand();
+			Harness.Click("Bottom/YaZhuSelect");
+			Assert.True(EngineLoop.Drag("YaZhuPanel", -40));
+			Harness.Wait(1);
+			Harness.Click("YaZhuPanel/Select");
+			Assert.Equal("25 \uffe0", Text("Bottom/YaZhuSelect/Text"));
+			Harness.Click("Bottom/Deal");
+			Assert.Equal(1975, PlayerGlobalData.PlayerCoinCount);
+		});
+	}
+
+	[Fact]
 	public void DoubleUpWinDoublesAndLossLosesTheWin()
 	{
 		Harness.Run(() =>

@@ -5,6 +5,7 @@
  *   tap PATH          touch the screen where the object at PATH is (a card cell: Grid/GirdItem(Clone)#8,
  *                     the 8th of the same-named siblings)
  *   hold PATH SECONDS press and hold the button at PATH
+ *   drag PATH DY      drag the object at PATH by DY (up is positive) and let go
  *   type PATH TEXT    type TEXT into the input field at PATH
  *   wait SECONDS      run frames for that long
  *   key Escape        press a key (the Android back key is Escape)
@@ -92,14 +93,16 @@ public static class Program
 			}
 			return true;
 		case "hold":
+		case "drag":
 		case "type":
 			int split = arg.IndexOf(' ');
 			string path = split < 0 ? arg : arg.Substring(0, split);
 			string rest = split < 0 ? string.Empty : arg.Substring(split + 1);
-			bool done = verb == "hold" ? EngineLoop.Hold(path, float.Parse(rest, CultureInfo.InvariantCulture)) : EngineLoop.Type(path, rest);
+			bool done = verb == "hold" ? EngineLoop.Hold(path, float.Parse(rest, CultureInfo.InvariantCulture))
+				: verb == "drag" ? EngineLoop.Drag(path, float.Parse(rest, CultureInfo.InvariantCulture)) : EngineLoop.Type(path, rest);
 			if (!done)
 			{
-				Console.WriteLine("no active " + (verb == "hold" ? "object" : "input field") + " at " + path);
+				Console.WriteLine("no active " + (verb == "type" ? "input field" : "object") + " at " + path);
 			}
 			EngineLoop.Frame();
 			return true;
@@ -122,7 +125,7 @@ public static class Program
 		case "quit":
 			return false;
 		default:
-			Console.WriteLine("commands: click PATH | tap PATH | hold PATH SECONDS | type PATH TEXT | wait SECONDS | key Escape | show [PATH] | quit");
+			Console.WriteLine("commands: click PATH | tap PATH | hold PATH SECONDS | drag PATH DY | type PATH TEXT | wait SECONDS | key Escape | show [PATH] | quit");
 			return true;
 		}
 	}

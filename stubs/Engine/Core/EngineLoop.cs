@@ -233,6 +233,19 @@ namespace UnityStandIn
 			return true;
 		}
 
+		// Drags the object at path (its drag handlers): begins, moves the pointer by dy and lets go (no fling).
+		public static bool Drag(string path, float dy)
+		{
+			Lifecycle.Pass(Lifecycle.Msg.Start);
+			GameObject go = FindActive(path);
+			if (go is null) return false;
+			UnityEngine.EventSystems.PointerEventData data = new UnityEngine.EventSystems.PointerEventData { delta = new Vector2(0, dy), dragging = true };
+			foreach (var h in go.GetComponents<UnityEngine.EventSystems.IBeginDragHandler>()) h.OnBeginDrag(data);
+			foreach (var h in go.GetComponents<UnityEngine.EventSystems.IDragHandler>()) h.OnDrag(data);
+			foreach (var h in go.GetComponents<UnityEngine.EventSystems.IEndDragHandler>()) h.OnEndDrag(data);
+			return true;
+		}
+
 		// The game loses focus (a URL opened in another app) or gets it back (the player's next command):
 		// each change sends OnApplicationFocus(bool) to the enabled components that have it.
 		public static void Focus(bool focus)
