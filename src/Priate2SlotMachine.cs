@@ -301,6 +301,7 @@ public class Priate2SlotMachine : SlotsMachineCtrl {
 
     protected override IEnumerator TestSpin(int times, int startCoin) {
         Debug.LogWarning("start Test times:" + times);
+        testIsRunIng = true;
         int nowTimes = 0;
         List<int> tempTest = new List<int>();
 
@@ -377,6 +378,7 @@ public class Priate2SlotMachine : SlotsMachineCtrl {
         Debug.LogWarning("[1:" + lightShowTimes[0] + "] [2:" + lightShowTimes[1] + "] [3:" + lightShowTimes[2] + "][4:" + lightShowTimes[3] + "][5:" + lightShowTimes[4] + "]");
 
         Debug.LogWarning("finish Test  [da jiang Count:" + bigJiangCount + "]");
+        testIsRunIng = false;
         if(TestUICtrl.instance != null) {
             TestUICtrl.instance.ShowReulst(bigJiangCount, samllJiangCount - bigJiangCount, nowTimes, lightShowTimes);
         }

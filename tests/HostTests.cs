@@ -134,4 +134,23 @@ public class HostTests
 			Assert.Null(Harness.Find("TestUI/Content"));
 		});
 	}
+
+	[Fact]
+	public void TestPanelRefusesASecondStartUntilTheSimulationEnds()
+	{
+		Harness.Run(() =>
+		{
+			OpenPirate2Level();
+			Harness.Click("GameMain2/TestUI/Open");
+			EngineLoop.Type("TestUI/Content/StartCoin", "300");
+			Harness.Click("TestUI/Content/Start");
+			Harness.Wait(1);
+			Harness.Click("TestUI/Content/Start");
+			Harness.Wait(35);
+			Assert.Equal("次数：" + PriteSlotPlayerDataMannager.playerNowSpinTime, Harness.Find("TestUI/Content/RunTimes").GetComponent<Text>().text);
+			Harness.Click("TestUI/Content/Start");
+			Harness.Wait(1);
+			Assert.InRange(PriteSlotPlayerDataMannager.playerNowSpinTime, 1, 31);
+		});
+	}
 }
