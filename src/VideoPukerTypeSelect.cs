@@ -606,6 +606,7 @@ public class VideoPukerTypeSelect : MonoBehaviour, ITouristGuide
     {
         UIType.GameMain.prefabName = UIType.VideoPukerGameMain.prefabName = "Prefabs/VideoPoker/GameMain/" + (int)GameTypeMannager.gamePlayType;
         SingleObject<UIManager>.instance.OpenUI(UIType.GameMain);
+        SingleObject<GameTypeMannager>.instance.CloseDating();
     }
 
     void OnClickBack()
