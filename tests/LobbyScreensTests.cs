@@ -1,5 +1,5 @@
-// The lobby's screens (jobs J05-J13, J15-J19): top bar, name, head picture, settings, shop,
-// earn-chips tip, rewards, rating, message boxes, more games, level up, tutorial start tip.
+// The lobby's screens (jobs J05-J13, J15-J18): top bar, name, head picture, settings, shop,
+// earn-chips tip, rewards, rating, message boxes, more games, level up.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -340,34 +340,6 @@ public class LobbyScreensTests
 			Assert.Null(Harness.Find("Canvas/BingoTimePayerUpLevel"));
 			Assert.True(up);
 			Assert.Equal("Lv.2", Text("Dating/TopBar/Name/Vip"));
-		});
-	}
-
-	[Fact]
-	public void StartTipYesMarksItDoneNoSkipsEveryGuide()
-	{
-		Harness.Run(() =>
-		{
-			EngineLoop.DataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "casino-tests", System.Guid.NewGuid().ToString("N"));
-			EngineLoop.Log = line => { if (line.StartsWith("[Exception]")) throw new System.Exception(line); };
-			VideoPokerScene.Build();
-			Harness.Wait(16);
-			Harness.Click("Canvas/4/TexBox/Yes");
-			Harness.Wait(1);
-			Assert.Null(Harness.Find("Canvas/4"));
-			Assert.Equal(1, TouristGuideManager.GetTouristGuideState(4));
-			Assert.Equal(0, TouristGuideManager.GetTouristGuideState(31));
-			PlayerPrefs.DeleteKey("TouristGuideState4");
-			VideoPokerScene.Build();
-			Harness.Wait(16);
-			Harness.Click("Canvas/4/TexBox/No");
-			Harness.Wait(1);
-			Assert.Null(Harness.Find("Canvas/4"));
-			Assert.Equal(1, TouristGuideManager.GetTouristGuideState(31));
-			Harness.Restart();
-			Harness.Click("Page(Clone)/1");
-			Harness.Wait(1);
-			Assert.Null(Harness.Find("Canvas/31"));
 		});
 	}
 }

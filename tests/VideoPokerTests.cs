@@ -1,5 +1,5 @@
-// One-hand video poker (J54-J56), its type select and lobby scene (J59, J60), the guides on first
-// play and back to the lobby (J04), and the rules they rest on.
+// One-hand video poker (J54-J56), its type select and lobby scene (J59, J60) with its start tip,
+// settings and rulers, the guides on first play and back to the lobby (J04), and the rules they rest on.
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -212,30 +212,113 @@ public class VideoPokerTests
 		});
 	}
 
+	// Starts the video-poker scene as the start program does (--scene video-poker) for a new
+	// player, seed setting PlayerPrefs first, and runs it past its loading screen.
+	static void StartScene(System.Action seed, float seconds = 16f)
+	{
+		EngineLoop.DataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "casino-tests", System.Guid.NewGuid().ToString("N"));
+		EngineLoop.Log = line => { if (line.StartsWith("[Exception]")) throw new System.Exception(line); };
+		seed();
+		VideoPokerScene.Build();
+		Harness.Wait(seconds);
+	}
+
+	static void SkipGuides()
+	{
+		PlayerPrefs.SetInt("TouristGuideState1", 1);
+	}
+
 	[Fact]
-	public void VideoPokerSceneLobbyTypeSelectGuideOpensFirstLevelAndLevelClickOpensGame()
+	public void VideoPokerSceneBackFromGameOpensItsLobbyWithCoinsLeft()
 	{
 		Harness.Run(() =>
 		{
-			EngineLoop.DataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "casino-tests", System.Guid.NewGuid().ToString("N"));
-			EngineLoop.Log = line => { if (line.StartsWith("[Exception]")) throw new System.Exception(line); };
-			VideoPokerScene.Build();
+			StartScene(SkipGuides);
+			Harness.Click("Page(Clone)/1");
 			Harness.Wait(1);
-			Assert.Equal("2,000", Text("VideoPukerDating/TopBar/Coin/Count"));
-			Assert.Equal("4", Text("TypeSelect/Content/GameSelect/Page(Clone)/4/level"));
-			Assert.Null(Harness.Find("Page(Clone)/5"));
-			Assert.NotNull(Harness.Find("Canvas/2"));
-			Harness.Wait(4);
-			Assert.Null(Harness.Find("Canvas/2"));
-			Assert.Equal(1, PlayerGlobalData.gameNowPlayLevel);
-			Assert.NotNull(Harness.Find("Canvas/11/Content/PukerLists/PukerList"));
+			PlayHand(Harness.Find("PukerList").GetComponent<PukerListCtrl>(), new int[] { 21, 43, 65, 87, 132 });
 			Harness.Click("Head/BackButton");
 			Harness.Wait(1);
 			Assert.Null(Harness.Find("Canvas/11"));
+			Assert.Null(Harness.Find("Canvas/Dating"));
+			Assert.Null(Harness.Find("Canvas/LoadingUI"));
+			Assert.Equal("1,900", Text("VideoPukerDating/TopBar/Coin/Count"));
+			Assert.NotNull(Harness.Find("VideoPukerDating/TypeSelect/Content/GameSelect/Page(Clone)/4"));
+		});
+	}
+
+	[Fact]
+	public void VideoPokerSceneLevelPlaysItsOwnRulerEntry()
+	{
+		Harness.Run(() =>
+		{
+			StartScene(SkipGuides);
+			Harness.Click("Page(Clone)/2");
+			Harness.Wait(1);
+			Assert.Equal("Tens or Better", Text("Head/GameType/Text"));
+			// A pair of tens pays one unit here, nothing under Jacks or Better.
+			PlayHand(Harness.Find("PukerList").GetComponent<PukerListCtrl>(), new int[] { 101, 102, 33, 54, 76 });
+			Assert.Equal("TENS OR BETTER", Text("Head/RewardTips/Text"));
+			Assert.Equal(2000, PlayerGlobalData.PlayerCoinCount);
+			Harness.Click("Head/BackButton");
+			Harness.Wait(1);
 			Harness.Click("Page(Clone)/3");
 			Harness.Wait(1);
-			Assert.Equal(3, PlayerGlobalData.gameNowPlayLevel);
+			Assert.Equal("Bonus Poker", Text("Head/GameType/Text"));
+			Assert.Equal("4 ACES", Text("Head/Heads/Title(Clone)#3"));
+			// A full house pays 8 in Bonus Poker (9 in Jacks or Better).
+			PlayHand(Harness.Find("PukerList").GetComponent<PukerListCtrl>(), new int[] { 31, 32, 33, 121, 122 });
+			Assert.Equal("800", Text("Head/WinText"));
+		});
+	}
+
+	[Fact]
+	public void VideoPokerSceneStartTipComesFirstYesLeadsIntoGuidesNoSkipsThem()
+	{
+		Harness.Run(() =>
+		{
+			StartScene(() => { }, 5f);
+			Assert.Null(Harness.Find("Canvas/2"));
+			Assert.Null(Harness.Find("Canvas/11"));
+			Assert.Null(Harness.Find("Page(Clone)/1"));
+			Harness.Wait(11);
+			Harness.Click("Canvas/4/TexBox/Yes");
+			Harness.Wait(1);
+			Assert.NotNull(Harness.Find("Canvas/2"));
+			Harness.Wait(4);
+			Assert.Equal(1, PlayerGlobalData.gameNowPlayLevel);
+			Assert.NotNull(Harness.Find("Canvas/3/Step/1"));
+			StartScene(() => { }, 1f);
+			Harness.Click("Canvas/4/TexBox/No");
+			Harness.Wait(5);
+			Assert.Null(Harness.Find("Canvas/2"));
+			Harness.Click("Page(Clone)/2");
+			Harness.Wait(1);
 			Assert.NotNull(Harness.Find("Canvas/11"));
+			Assert.Null(Harness.Find("Canvas/3"));
+		});
+	}
+
+	[Fact]
+	public void VideoPokerSceneSetOpensItsSettingsKeptAcrossRestart()
+	{
+		Harness.Run(() =>
+		{
+			StartScene(SkipGuides, 1f);
+			Harness.Click("VideoPukerDating/TopBar/Set");
+			Harness.Click("VideoPukerSetUI/Content/SoundEffect");
+			Assert.NotNull(Harness.Find("VideoPukerSetUI/Content/SoundEffect/OFF"));
+			Harness.Click("VideoPukerSetUI/Content/CloseButton");
+			Harness.Wait(1);
+			Assert.Null(Harness.Find("Canvas/VideoPukerSetUI"));
+			EngineLoop.DataPath = EngineLoop.DataPath; // a restart reads PlayerPrefs back from their file
+			VideoPokerScene.Build();
+			Harness.Wait(1);
+			Harness.Click("VideoPukerDating/TopBar/Set");
+			Assert.NotNull(Harness.Find("VideoPukerSetUI/Content/SoundEffect/OFF"));
+			Harness.Click("VideoPukerSetUI/Content/SoundEffect");
+			Assert.NotNull(Harness.Find("VideoPukerSetUI/Content/SoundEffect/ON"));
+			Assert.Equal(1, PlayerPrefs.GetInt(PlayerGlobalData.PlayerSetSoundEffectKey));
 		});
 	}
 
