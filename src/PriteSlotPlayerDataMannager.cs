@@ -236,7 +236,7 @@ public static class PriteSlotPlayerDataMannager
     /// 3/4/5个scatter给的免费次数
     /// </summary>
     public static int[] slotFreeSpinTimeLevel = new int[] { 5, 10, 20 };
-    public static int perScrollStep = 20;
+    public static int perScrollStep = 3;
     public static float drawRewardLineAllUseTime = 1f;
     public static float drawRewardLineInterval = 1f;
     #endregion

@@ -63,7 +63,7 @@ public class PirateVariantTests
 		{
 			OpenVariant(2, "GameMain2");
 			Assert.IsType<Priate2SlotMachine>(SlotsMachineCtrl.instance);
-			Random.InitState(11);
+			Random.InitState(2);
 			int coins = PlayerGlobalData.PlayerCoinCount;
 			Harness.Click("BottomUI/Content/Spin");
 			Assert.Equal(coins - 3000, PlayerGlobalData.PlayerCoinCount);
@@ -72,6 +72,23 @@ public class PirateVariantTests
 			Assert.True(PSPDM.playerNowLightCount >= 2);
 			Assert.Equal(PSPDM.playerNowLightCount, LitLamps());
 			Assert.Equal(coins - 3000 + PSPDM.playerNowBreauWinCount, PlayerGlobalData.PlayerCoinCount);
+		});
+	}
+
+	[Fact]
+	public void Pirate2ReelsStopOnTheSymbolsItsRewardCodePlanned()
+	{
+		Harness.Run(() =>
+		{
+			OpenVariant(2, "GameMain2");
+			Harness.Click("BottomUI/Content/Spin");
+			var planned = (System.Collections.IDictionary)Field(Field(SlotsMachineCtrl.instance, "m_RwardClat"), "m_AllLineData");
+			Harness.Wait(2);
+			for (int reel = 0; reel < 5; reel++)
+			{
+				SlotItemType[] show = ((LineScrollData)planned[Harness.Find("AllLines/line" + reel).GetComponent<SlotLineCtrl>()]).lineFinishShow;
+				Assert.Equal(show, new[] { Item(reel, 0).itemType, Item(reel, 1).itemType, Item(reel, 2).itemType });
+			}
 		});
 	}
 
@@ -120,7 +137,10 @@ public class PirateVariantTests
 			Assert.Equal(GameState.Scrolling, PSPDM.gameState);
 			Assert.Equal(coins, PlayerGlobalData.PlayerCoinCount);
 			Assert.Equal(3, PSPDM.playerNowLightCount);
-			Harness.Wait(12);
+			while (PSPDM.gameState != GameState.Idle)
+			{
+				Harness.Wait(1);
+			}
 			PSPDM.playerNowLightCount = 3;
 			SlotsMachineCtrl.instance.DoFinishScrollOtherThingIsOver();
 			Harness.Wait(0.5f);
@@ -157,6 +177,11 @@ public class PirateVariantTests
 			Assert.NotNull(Harness.Find("BottomUI/Content/FreeSpin"));
 			while (PSPDM.gameOpretionSate == GameOpretionState.Auto || PSPDM.gameState != GameState.Idle)
 			{
+				// Three lamps ask the player whether to buy a spin.
+				if (Harness.Find("AskBuySpinTimesUI/Content/No") != null)
+				{
+					Harness.Click("AskBuySpinTimesUI/Content/No");
+				}
 				Harness.Wait(1);
 			}
 			Assert.True(PlayerGlobalData.PlayerCoinCount >= coins + won);
