@@ -282,6 +282,7 @@ public class DoubleGameUiCtrl : MonoBehaviour
             {
                 TopBarCtrl.instance.LerpAddZhuanShi((m_NowWinCount- PriteSlotPlayerDataMannager.playerNowBreauWinCount) / PriteSlotPlayerDataMannager.coinToDiamonTimes);
             }
+            PriteSlotPlayerDataMannager.playerNowBreauWinCount = 0;
             SingleObject<UIManager>.instance.Close(UIType.DoubleGameUI);
             PriteSlotPlayerDataMannager.gameState = m_oldState;
             if (ClassSlotMachineCtrl.instance != null) ClassSlotMachineCtrl.instance.DoFinishScrollOtherThingIsOver();

@@ -149,6 +149,35 @@ public class ClassicSlotTests
 	}
 
 	[Fact]
+	public void DoubleGameTakesTheRoundWinOnceThenDoubleStaysOff()
+	{
+		Harness.Run(() =>
+		{
+			OpenVariant(1);
+			I[] plain = Row(I.Icon2, I.Icon3, I.Icon4, I.Icon5, I.Icon8);
+			SetRows(Row(I.Icon1, I.Icon1, I.Icon1, I.Icon1, I.Icon1), plain, plain);
+			Machine("CheckCanRewardAndDoThing");
+			Harness.Wait(4);
+			int win = PriteSlotPlayerDataMannager.playerNowBreauWinCount;
+			Assert.Equal(30 * 3, win);
+			Button button = Harness.Find("BottomUI/Content/Double").GetComponent<Button>();
+			Assert.True(button.interactable);
+			int coins = PlayerGlobalData.PlayerCoinCount;
+			Harness.Click("BottomUI/Content/Double");
+			Harness.Wait(2);
+			Harness.Click("DoubleGameUI/Content/PukerList/1/Puker");
+			Harness.Wait(1.5f);
+			bool higher = int.Parse(Text("DoubleGameUI/Content/PukerList/1/Text")) > int.Parse(Text("DoubleGameUI/Content/Number"));
+			Harness.Click(higher ? "DoubleGameUI/Content/WinHou/TakeIn" : "DoubleGameUI/LostUI/Content/Cancel");
+			Harness.Wait(2);
+			Assert.Null(Harness.Find("DoubleGameUI"));
+			Assert.Equal(coins + (higher ? win : -win), PlayerGlobalData.PlayerCoinCount);
+			Assert.Equal(GameState.Idle, PriteSlotPlayerDataMannager.gameState);
+			Assert.False(button.interactable);
+		});
+	}
+
+	[Fact]
 	public void Classic2Icon1OnTopRowLocksReelAndRespinsFreeUntilALoss()
 	{
 		Harness.Run(() =>
