@@ -201,6 +201,22 @@ public class ClassicSlotTests
 	}
 
 	[Fact]
+	public void Classic2Icon1OnEveryReelLocksThemAllAndTheLoopEnds()
+	{
+		Harness.Run(() =>
+		{
+			OpenVariant(2);
+			I[] plain = Row(I.Icon2, I.Icon3, I.Icon4, I.Icon5, I.Icon8);
+			SetRows(Row(I.Icon1, I.Icon1, I.Icon1, I.Icon1, I.Icon1), plain, plain);
+			ClassSlotMachineCtrl.instance.DoFinishScrollOtherThingIsOver();
+			Assert.Equal(SlotsMachineState.Free, PriteSlotPlayerDataMannager.slotsMachineState);
+			Harness.Wait(5);
+			Assert.Equal(SlotsMachineState.None, PriteSlotPlayerDataMannager.slotsMachineState);
+			Assert.Equal(GameState.Idle, PriteSlotPlayerDataMannager.gameState);
+		});
+	}
+
+	[Fact]
 	public void Classic3WildLocksReelForThreeRoundsAndOnlyTopRowPays()
 	{
 		Harness.Run(() =>
