@@ -348,6 +348,33 @@ public class ClassicSlotTests
 	}
 
 	[Fact]
+	public void Classic7PaysNoJackpotInFiftySpins()
+	{
+		Harness.Run(() =>
+		{
+			OpenVariant(7, () => PlayerPrefs.SetInt("PlayerCoinCount", 100000));
+			int jackpots = 0;
+			// Five or more diamond points (Icon11 = 3, Icon12 = 2, Icon13 = 1) on the reels pay a jackpot.
+			ClassSlotMachineCtrl.instance.onSlotScrollFinish.AddListener(() =>
+			{
+				int points = 0;
+				for (int cell = 0; cell < 15; cell++)
+				{
+					I type = Cell(cell % 5, cell / 5).itemType;
+					points += type == I.Icon11 ? 3 : type == I.Icon12 ? 2 : type == I.Icon13 ? 1 : 0;
+				}
+				jackpots += points >= 5 ? 1 : 0;
+			});
+			Harness.Click("BottomUI/Content/AutoSpin");
+			while (PriteSlotPlayerDataMannager.playerNowSpinTime < 50)
+			{
+				Harness.Wait(1);
+			}
+			Assert.Equal(0, jackpots);
+		});
+	}
+
+	[Fact]
 	public void Classic8TwoWheelIconsRespinThreeSpinTheWheelForExtraPay()
 	{
 		Harness.Run(() =>
