@@ -149,6 +149,35 @@ public class ClassicSlotTests
 	}
 
 	[Fact]
+	public void DoubleGameTakesTheRoundWinOnceThenDoubleStaysOff()
+	{
+		Harness.Run(() =>
+		{
+			OpenVariant(1);
+			I[] plain = Row(I.Icon2, I.Icon3, I.Icon4, I.Icon5, I.Icon8);
+			SetRows(Row(I.Icon1, I.Icon1, I.Icon1, I.Icon1, I.Icon1), plain, plain);
+			Machine("CheckCanRewardAndDoThing");
+			Harness.Wait(4);
+			int win = PriteSlotPlayerDataMannager.playerNowBreauWinCount;
+			Assert.Equal(30 * 3, win);
+			Button button = Harness.Find("BottomUI/Content/Double").GetComponent<Button>();
+			Assert.True(button.interactable);
+			int coins = PlayerGlobalData.PlayerCoinCount;
+			Harness.Click("BottomUI/Content/Double");
+			Harness.Wait(2);
+			Harness.Click("DoubleGameUI/Content/PukerList/1/Puker");
+			Harness.Wait(1.5f);
+			bool higher = int.Parse(Text("DoubleGameUI/Content/PukerList/1/Text")) > int.Parse(Text("DoubleGameUI/Content/Number"));
+			Harness.Click(higher ? "DoubleGameUI/Content/WinHou/TakeIn" : "DoubleGameUI/LostUI/Content/Cancel");
+			Harness.Wait(2);
+			Assert.Null(Harness.Find("DoubleGameUI"));
+			Assert.Equal(coins + (higher ? win : -win), PlayerGlobalData.PlayerCoinCount);
+			Assert.Equal(GameState.Idle, PriteSlotPlayerDataMannager.gameState);
+			Assert.False(button.interactable);
+		});
+	}
+
+	[Fact]
 	public void Classic2Icon1OnTopRowLocksReelAndRespinsFreeUntilALoss()
 	{
 		Harness.Run(() =>
@@ -168,6 +197,22 @@ public class ClassicSlotTests
 			Assert.Equal(SlotsMachineState.None, PriteSlotPlayerDataMannager.slotsMachineState);
 			Assert.Equal(0, PriteSlotPlayerDataMannager.playerNowSingleWinCount);
 			Assert.True(PlayerGlobalData.PlayerCoinCount >= coins);
+		});
+	}
+
+	[Fact]
+	public void Classic2Icon1OnEveryReelLocksThemAllAndTheLoopEnds()
+	{
+		Harness.Run(() =>
+		{
+			OpenVariant(2);
+			I[] plain = Row(I.Icon2, I.Icon3, I.Icon4, I.Icon5, I.Icon8);
+			SetRows(Row(I.Icon1, I.Icon1, I.Icon1, I.Icon1, I.Icon1), plain, plain);
+			ClassSlotMachineCtrl.instance.DoFinishScrollOtherThingIsOver();
+			Assert.Equal(SlotsMachineState.Free, PriteSlotPlayerDataMannager.slotsMachineState);
+			Harness.Wait(5);
+			Assert.Equal(SlotsMachineState.None, PriteSlotPlayerDataMannager.slotsMachineState);
+			Assert.Equal(GameState.Idle, PriteSlotPlayerDataMannager.gameState);
 		});
 	}
 
@@ -299,6 +344,33 @@ public class ClassicSlotTests
 				int expected = c.jackpot < 0 ? c.added : int.Parse(jackpots[c.jackpot]);
 				Assert.True(expected == PlayerGlobalData.PlayerCoinCount - coins, c.points + " points");
 			}
+		});
+	}
+
+	[Fact]
+	public void Classic7PaysNoJackpotInFiftySpins()
+	{
+		Harness.Run(() =>
+		{
+			OpenVariant(7, () => PlayerPrefs.SetInt("PlayerCoinCount", 100000));
+			int jackpots = 0;
+			// Five or more diamond points (Icon11 = 3, Icon12 = 2, Icon13 = 1) on the reels pay a jackpot.
+			ClassSlotMachineCtrl.instance.onSlotScrollFinish.AddListener(() =>
+			{
+				int points = 0;
+				for (int cell = 0; cell < 15; cell++)
+				{
+					I type = Cell(cell % 5, cell / 5).itemType;
+					points += type == I.Icon11 ? 3 : type == I.Icon12 ? 2 : type == I.Icon13 ? 1 : 0;
+				}
+				jackpots += points >= 5 ? 1 : 0;
+			});
+			Harness.Click("BottomUI/Content/AutoSpin");
+			while (PriteSlotPlayerDataMannager.playerNowSpinTime < 50)
+			{
+				Harness.Wait(1);
+			}
+			Assert.Equal(0, jackpots);
 		});
 	}
 
