@@ -14,14 +14,15 @@ using Xunit;
 public static class Harness
 {
 	// Starts the game with a new player's data; seed runs first to set PlayerPrefs as a saved game.
-	public static void StartGame(Action seed = null, float seconds = 8f)
+	// scene builds the start scene (the casino's by default, or VideoPokerScene.Build).
+	public static void StartGame(Action seed = null, float seconds = 8f, Func<GameObject> scene = null)
 	{
 		EngineLoop.DataPath = Path.Combine(Path.GetTempPath(), "casino-tests", Guid.NewGuid().ToString("N"));
-		Restart(seed, seconds);
+		Restart(seed, seconds, scene);
 	}
 
 	// Ends the running game and starts it again with the player's saved data, as a device restart.
-	public static void Restart(Action seed = null, float seconds = 8f)
+	public static void Restart(Action seed = null, float seconds = 8f, Func<GameObject> scene = null)
 	{
 		EngineLoop.Reset();
 		EngineLoop.Log = line => { if (line.StartsWith("[Exception]")) throw new Exception(line); };
@@ -29,7 +30,7 @@ public static class Harness
 		{
 			seed();
 		}
-		StartScene.Build();
+		(scene ?? StartScene.Build)();
 		EngineLoop.Run(seconds);
 	}
 

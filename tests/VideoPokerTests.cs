@@ -228,17 +228,6 @@ public class VideoPokerTests
 		});
 	}
 
-	// Starts the video-poker scene as the start program does (--scene video-poker) for a new
-	// player, seed setting PlayerPrefs first, and runs it past its loading screen.
-	static void StartScene(System.Action seed, float seconds = 16f)
-	{
-		EngineLoop.DataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "casino-tests", System.Guid.NewGuid().ToString("N"));
-		EngineLoop.Log = line => { if (line.StartsWith("[Exception]")) throw new System.Exception(line); };
-		seed();
-		VideoPokerScene.Build();
-		Harness.Wait(seconds);
-	}
-
 	static void SkipGuides()
 	{
 		PlayerPrefs.SetInt("TouristGuideState1", 1);
@@ -249,7 +238,7 @@ public class VideoPokerTests
 	{
 		Harness.Run(() =>
 		{
-			StartScene(SkipGuides);
+			Harness.StartGame(SkipGuides, 16f, VideoPokerScene.Build);
 			Harness.Click("Page(Clone)/1");
 			Harness.Wait(1);
 			PlayHand(Harness.Find("PukerList").GetComponent<PukerListCtrl>(), new int[] { 21, 43, 65, 87, 132 });
@@ -268,7 +257,7 @@ public class VideoPokerTests
 	{
 		Harness.Run(() =>
 		{
-			StartScene(SkipGuides);
+			Harness.StartGame(SkipGuides, 16f, VideoPokerScene.Build);
 			Harness.Click("Page(Clone)/2");
 			Harness.Wait(1);
 			Assert.Equal("Tens or Better", Text("Head/GameType/Text"));
@@ -293,7 +282,7 @@ public class VideoPokerTests
 	{
 		Harness.Run(() =>
 		{
-			StartScene(() => { }, 5f);
+			Harness.StartGame(null, 5f, VideoPokerScene.Build);
 			Assert.Null(Harness.Find("Canvas/2"));
 			Assert.Null(Harness.Find("Canvas/11"));
 			Assert.Null(Harness.Find("Page(Clone)/1"));
@@ -304,7 +293,7 @@ public class VideoPokerTests
 			Harness.Wait(4);
 			Assert.Equal(1, PlayerGlobalData.gameNowPlayLevel);
 			Assert.NotNull(Harness.Find("Canvas/3/Step/1"));
-			StartScene(() => { }, 1f);
+			Harness.StartGame(null, 1f, VideoPokerScene.Build);
 			Harness.Click("Canvas/4/TexBox/No");
 			Harness.Wait(5);
 			Assert.Null(Harness.Find("Canvas/2"));
@@ -320,7 +309,7 @@ public class VideoPokerTests
 	{
 		Harness.Run(() =>
 		{
-			StartScene(SkipGuides, 1f);
+			Harness.StartGame(SkipGuides, 1f, VideoPokerScene.Build);
 			Harness.Click("VideoPukerDating/TopBar/Set");
 			Harness.Click("VideoPukerSetUI/Content/SoundEffect");
 			Assert.NotNull(Harness.Find("VideoPukerSetUI/Content/SoundEffect/OFF"));
@@ -328,8 +317,7 @@ public class VideoPokerTests
 			Harness.Wait(1);
 			Assert.Null(Harness.Find("Canvas/VideoPukerSetUI"));
 			EngineLoop.DataPath = EngineLoop.DataPath; // a restart reads PlayerPrefs back from their file
-			VideoPokerScene.Build();
-			Harness.Wait(1);
+			Harness.Restart(null, 1f, VideoPokerScene.Build);
 			Harness.Click("VideoPukerDating/TopBar/Set");
 			Assert.NotNull(Harness.Find("VideoPukerSetUI/Content/SoundEffect/OFF"));
 			Harness.Click("VideoPukerSetUI/Content/SoundEffect");
