@@ -87,7 +87,7 @@ public class YaZhuPanelCtrl : MonoBehaviour,IBeginDragHandler,IDragHandler,IEndD
 
 	void AddChild(){
 		Transform content = scrollRect.content;
-		for(int i =0;i<content.childCount;i++){
+		for(int i =1;i<content.childCount;i++){
 			yaZhunItems.Add (content.GetChild (i));
 		}
 	}

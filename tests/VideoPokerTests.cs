@@ -168,13 +168,20 @@ public class VideoPokerTests
 		Harness.Run(() =>
 		{
 			OpenOneHand();
+			// A drag up from $1 runs past the top value, $5, and stops there; a long drag down stops at the lowest.
 			Harness.Click("Bottom/YaZhuSelect");
-			Assert.True(EngineLoop.Drag("YaZhuPanel", -40));
+			Assert.True(EngineLoop.Drag("YaZhuPanel", 80));
 			Harness.Wait(1);
 			Harness.Click("YaZhuPanel/Select");
-			Assert.Equal("25 \uffe0", Text("Bottom/YaZhuSelect/Text"));
+			Assert.Null(Harness.Find("YaZhuPanel"));
+			Assert.Equal("$ 5", Text("Bottom/YaZhuSelect/Text"));
+			Harness.Click("Bottom/YaZhuSelect");
+			Assert.True(EngineLoop.Drag("YaZhuPanel", -400));
+			Harness.Wait(1);
+			Harness.Click("YaZhuPanel/Select");
+			Assert.Equal("5 \uffe0", Text("Bottom/YaZhuSelect/Text"));
 			Harness.Click("Bottom/Deal");
-			Assert.Equal(1975, PlayerGlobalData.PlayerCoinCount);
+			Assert.Equal(1995, PlayerGlobalData.PlayerCoinCount);
 		});
 	}
 
