@@ -10,6 +10,7 @@ public class AskBuyLampUIVCtrl : MonoBehaviour
     private Text _useGemsCount = null;
     private Transform _content = null;
     private bool _isYes = false;
+    private bool _isClosing = false;
     private static TimeSpan _interval = new TimeSpan(0, 15, 0);
     private static int _clickYesCount = 0;
     public UnityAction<bool> onUserSelect = null;
@@ -35,6 +36,10 @@ public class AskBuyLampUIVCtrl : MonoBehaviour
 
     private void OnClickNo()
     {
+        if (_isClosing)
+        {
+            return;
+        }
         SingleObject<SoundManager>.instance.PlayPrivateSlotsSound(SoundType.slots_click_sound);
         if (_isAskAgin.isOn)
         {
@@ -47,6 +52,10 @@ public class AskBuyLampUIVCtrl : MonoBehaviour
 
     private void OnClickYes()
     {
+        if (_isClosing)
+        {
+            return;
+        }
         SingleObject<SoundManager>.instance.PlayPrivateSlotsSound(SoundType.slots_click_sound);
         if(PlayerGlobalData.PlayerDiamonCount<(_clickYesCount*2+2))
         {
@@ -70,9 +79,11 @@ public class AskBuyLampUIVCtrl : MonoBehaviour
 
     private void CloseUI()
     {
+        _isClosing = true;
         iTween.LinerScaleTo(_content.gameObject, Vector3.zero, 0.3f);
         SingleObject<SchudleManger>.instance.Schudle(() => 
         {
+            _isClosing = false;
             SingleObject<UIManager>.instance.Close(UIType.AskBuySpinTimesUI);
             if(onUserSelect!=null)
             {

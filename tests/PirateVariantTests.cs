@@ -131,6 +131,9 @@ public class PirateVariantTests
 			Assert.Equal("3", Text("AskBuySpinTimesUI/Content/LapmCount"));
 			Assert.Equal("2", Text("AskBuySpinTimesUI/Content/UseGems"));
 			Harness.Click("AskBuySpinTimesUI/Content/Yes");
+			// Further taps while the box closes are not answered again.
+			Harness.Click("AskBuySpinTimesUI/Content/Yes");
+			Harness.Click("AskBuySpinTimesUI/Content/No");
 			Harness.Wait(0.4f);
 			Assert.Null(Harness.Find("AskBuySpinTimesUI"));
 			Assert.Equal(8f, PlayerGlobalData.PlayerDiamonCount);
