@@ -69,6 +69,8 @@ namespace BingoTime
 
         protected bool _isAutoSelectNumber;
 
+        private int _autoSelectChainId = 0;
+
         protected List<int> touriguideNumber;
 
         private bool isUpdateTime = true;
@@ -466,12 +468,14 @@ namespace BingoTime
         private void DoAutoSelectNumber()
         {
             if (!_isAutoSelectNumber || PlayerDataMannager.gameState != GameState.PlayIng) return;
+            int chainId = ++_autoSelectChainId;
             SingleObject<SchudleManger>.instance.Schudle(() =>
             {
+                if (chainId != _autoSelectChainId || !_isAutoSelectNumber) return;
                 AutoSelectNumber(currentNumber);
                 SingleObject<SchudleManger>.instance.Schudle(() =>
                 {
-                    if (!_isAutoSelectNumber || PlayerDataMannager.gameState != GameState.PlayIng) return;
+                    if (chainId != _autoSelectChainId || !_isAutoSelectNumber || PlayerDataMannager.gameState != GameState.PlayIng) return;
                     ChangeTargetNumber(-1);
                 }, PlayerDataMannager.bingoSpeedAutoChangeNumberSpeedTime);
             }, 0.5f);
