@@ -271,6 +271,7 @@ namespace BingoTime
                 m_BoxOpenobj.SetActive(true);
                 OpenBoxFlyObj(BoxGetCoinNumber);
                 m_BoxOpenAddCountText.GetComponent<Text>().text = "+" + BoxGetCoinNumber;
+                Vector3 addCountStartPos = m_BoxOpenAddCountText.transform.localPosition;
                 iTween.MoveTo(m_BoxOpenAddCountText, new Vector3(m_BoxOpenAddCountText.transform.position.x, m_BoxOpenAddCountText.transform.position.y + 60 * PlayerDataMannager.localToWroldRate.y, m_BoxOpenAddCountText.transform.position.z), 2f);
 
                 SingleObject<SchudleManger>.instance.Schudle(() =>
@@ -281,7 +282,7 @@ namespace BingoTime
                 SingleObject<SchudleManger>.instance.Schudle(() =>
                 {
                     //盒子回滚
-                    m_BoxOpenobj.transform.localPosition = Vector3.zero;
+                    m_BoxOpenAddCountText.transform.localPosition = addCountStartPos;
                     m_BoxOpenAddCountText.GetComponent<Text>().color = new Color(1, 1, 1, 1);
                     m_BoxSprite.transform.localScale = Vector3.one;
                     m_BoxSprite.gameObject.SetActive(true);
