@@ -347,6 +347,7 @@ namespace BingoTime
             if (isShowAnimation)
             {
                 tempObj.transform.position = m_BallAnimaTionCreatePos.position;
+                iTween.MoveTo(tempObj, m_BallShowPos.position, 0.3f);
                 if (m_CurrentBall != null)
                 {
                     iTween.MoveTo(m_CurrentBall.gameObject, m_BallAnimaTionDestroyPos.position, 0.3f);
@@ -623,7 +624,7 @@ namespace BingoTime
                 return;
             }
 
-            if (m_PowerIcon.sprite.name == prefab.GetComponent<Image>().sprite.name)
+            if (m_PowerIcon.overrideSprite.name == prefab.GetComponent<Image>().sprite.name)
             {
                 return;
             }
