@@ -305,6 +305,10 @@ public class BottomUICtrl : MonoBehaviour {
     public void SetMaxBet()
     {
         m_NowPerBetLevel = PriteSlotPlayerDataMannager.GetYaZhuBetLevel(Mathf.FloorToInt(PlayerGlobalData.PlayerCoinCount / 30));
+        if (PriteSlotPlayerDataMannager.slotsPayOutType == GamePayOutType.Diamon)
+        {
+            m_NowPerBetLevel = PriteSlotPlayerDataMannager.GetYaZhuBetLevel(Mathf.FloorToInt(PlayerGlobalData.PlayerDiamonCount * PriteSlotPlayerDataMannager.coinToDiamonTimes / 30));
+        }
         UpdateUI();
     }
 
