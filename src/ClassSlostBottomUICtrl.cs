@@ -352,7 +352,14 @@ public class ClassSlostBottomUICtrl : MonoBehaviour
 
     public void SetMaxBet()
     {
-        m_NowPerBetLevel = PriteSlotPlayerDataMannager.yazhuBetLevel.Max((a, b) => { return PlayerGlobalData.PlayerCoinCount > b * PriteSlotPlayerDataMannager.perBitTimes; });
+        m_NowPerBetLevel = PriteSlotPlayerDataMannager.yazhuBetLevel.Max((a, b) =>
+        {
+            if (PriteSlotPlayerDataMannager.slotsPayOutType == GamePayOutType.Diamon)
+            {
+                return PlayerGlobalData.PlayerDiamonCount * PriteSlotPlayerDataMannager.coinToDiamonTimes > b * PriteSlotPlayerDataMannager.perBitTimes;
+            }
+            return PlayerGlobalData.PlayerCoinCount > b * PriteSlotPlayerDataMannager.perBitTimes;
+        });
         if (m_NowPerBetLevel == -1)
         {
             m_NowPerBetLevel = 0;
