@@ -57,6 +57,8 @@ public class ClassSlotMachine4 : ClassSlotMachineCtrl
 
         if (type >= SlotItemType.Icon6 && type <= SlotItemType.Icon12)
             return (SlotItemType)((int)type + 1);
+        if (type == SlotItemType.Icon1 || type == SlotItemType.Icon2)
+            return type;
 
         return SlotItemType.None;
     }
