@@ -328,7 +328,7 @@ public class ClassSlotMachine7 : ClassSlotMachineCtrl
     private void DoDiamonGetJackPot(int count, List<SlotItemCtrl> items)
     {
 
-        int sindex = 9 - count;
+        int sindex = count - 5;
 
 
         int[] _japckpotValues = ReadJackPotData();

@@ -329,9 +329,9 @@ public class ClassicSlotTests
 				(2, Row(I.Icon12, I.Icon3, I.Icon4, I.Icon5, I.Icon6), -1, 0),
 				(3, Row(I.Icon11, I.Icon3, I.Icon4, I.Icon5, I.Icon6), -1, 100),
 				(4, Row(I.Icon11, I.Icon13, I.Icon4, I.Icon5, I.Icon6), -1, 200),
-				(5, Row(I.Icon11, I.Icon12, I.Icon4, I.Icon5, I.Icon6), 4, 0),
-				(9, Row(I.Icon11, I.Icon11, I.Icon11, I.Icon5, I.Icon6), 0, 0),
-				(12, Row(I.Icon11, I.Icon11, I.Icon11, I.Icon11, I.Icon6), 0, 0),
+				(5, Row(I.Icon11, I.Icon12, I.Icon4, I.Icon5, I.Icon6), 0, 0),
+				(9, Row(I.Icon11, I.Icon11, I.Icon11, I.Icon5, I.Icon6), 4, 0),
+				(12, Row(I.Icon11, I.Icon11, I.Icon11, I.Icon11, I.Icon6), 4, 0),
 			};
 			foreach (var c in cases)
 			{
