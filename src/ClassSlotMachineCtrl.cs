@@ -576,7 +576,7 @@ public class ClassSlotMachineCtrl : MonoBehaviour, ITouristGuide
                 currentCtrls.Add(ctrl);
             }
             RewardItem rItem = null;
-            for (int i = 1; i < currentCtrls.Count; ++i)
+            for (int i = 0; i < currentCtrls.Count; ++i)
             {
                 SlotItemCtrl preCredCtrl = currentCtrls[i];
                 if (GetOtherRewardIconOnTheLineIsFind(preCredCtrl.itemType, types, isUseDic, dic))
