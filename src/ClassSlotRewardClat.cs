@@ -276,7 +276,7 @@ public class ClassSlotRewardClat {
 			minIconCount = 2;
 		}
 		if (nowWinTimes < PriteSlotPlayerDataMannager.perBitTimes) {
-			minIconCount = Mathf.CeilToInt (nowWinTimes / 10);
+			minIconCount = Mathf.CeilToInt (nowWinTimes / 10f);
 		}
 		if (minIconCount < 1) {
 			minIconCount = 1;
@@ -303,10 +303,10 @@ public class ClassSlotRewardClat {
 			nowLineCount = 2 + UnityEngine.Random.Range (0, 10);
 		}
 		if (nowWinTimes < PriteSlotPlayerDataMannager.perBitTimes) {
-			nowLineCount = Mathf.CeilToInt (nowWinTimes / 10) + IconTypeCount;
+			nowLineCount = Mathf.CeilToInt (nowWinTimes / 10f) + IconTypeCount;
 		}
 		if (nowWinTimes / nowLineCount > 50) {
-			nowLineCount = Mathf.CeilToInt (nowWinTimes / 50) + IconTypeCount;
+			nowLineCount = Mathf.CeilToInt (nowWinTimes / 50f) + IconTypeCount;
 		}
 		return nowLineCount;
 	}
@@ -314,7 +314,7 @@ public class ClassSlotRewardClat {
 	//getMaxApproximateSusplusTime  最小值除以 数量 然后开始数量的数据
 	private List<SlotItemType> GetNowIconTypes (int count, int lineCount, int nowWinTimes) {
 		List<SlotItemType> canuseIconTypes = GetCanUseSlotItemTypes ();
-		int averageValue = Mathf.CeilToInt (nowWinTimes / lineCount);
+		int averageValue = Mathf.CeilToInt ((float)nowWinTimes / lineCount);
 		List<SlotItemType> nowIconTypes = GetNowIconTypesByAverage (averageValue, count, canuseIconTypes);
 		return nowIconTypes;
 	}
