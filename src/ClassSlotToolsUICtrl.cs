@@ -206,7 +206,6 @@ public class ClassSlotToolsUICtrl : MonoBehaviour
     private void OnClickAutoSpinButton(int index)
     {
         SingleObject<SoundManager>.instance.PlayPrivateSlotsSound(SoundType.slots_click_sound);
-        SingleObject<SoundManager>.instance.PlayPrivateSlotsSound(SoundType.slots_click_sound);
         if (index < 4)
         {
             SlotsMachineCtrl.instance.StartAutoSpin(m_AutoSpinTimes[index]);
@@ -232,6 +231,7 @@ public class ClassSlotToolsUICtrl : MonoBehaviour
 
         m_OpenBigBoxUseDiamonCount = m_OpenBigBoxUseMinDiamonCount;
         m_OpenBigBox.gameObject.SetActive(true);
+        m_OpenBigBoxContent.Find("BackToGame").GetComponent<Button>().interactable = true;
         m_OpenBigBoxContent.GetComponent<CanvasGroup>().alpha = 0;
 
         m_OpenBigBoxIcon.gameObject.SetActive(true);
@@ -293,6 +293,7 @@ public class ClassSlotToolsUICtrl : MonoBehaviour
         }
         SingleObject<SoundManager>.instance.PlayPrivateSlotsSound(SoundType.slots_chest_open);
         m_OpenBigBoxContent.Find("OpenBox").GetComponent<Button>().interactable = false;
+        m_OpenBigBoxContent.Find("BackToGame").GetComponent<Button>().interactable = false;
         //消耗钻石
         PlayerGlobalData.PlayerDiamonCount -= m_OpenBigBoxUseDiamonCount;
         //刷新钻石视图
