@@ -105,6 +105,7 @@ public class CloudCreateCtrl : MonoBehaviour {
 		if (cloudPrefabs == null || cloudPrefabs.Length < 1)
 		{
 			isCanDo = false;
+			return;
 		}
 		DoCreateCloud ();
 	}
