@@ -52,7 +52,7 @@ public class CricleImage : Image
         UIVertex pCenter = new UIVertex ();
         pCenter.position = Vector3.zero;
         pCenter.color = color;
-        pCenter.uv0 = new Vector2 (0.5f, 0.5f);
+        pCenter.uv0 = new Vector2 (xOffset, yOffset);
 
         // The centre must be added first so that index 0 is always the centre in the triangles
         // below.
