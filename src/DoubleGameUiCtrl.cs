@@ -145,6 +145,7 @@ public class DoubleGameUiCtrl : MonoBehaviour
         {
             return;
         }
+        m_CanSelectPuker = false;
         SingleObject<SoundManager>.instance.PlayPrivateSlotsSound(SoundType.slots_double_flip);
         InitPukerNumber();
 

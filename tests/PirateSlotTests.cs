@@ -276,8 +276,12 @@ public class PirateSlotTests
 			Harness.Wait(2);
 			Assert.Equal(GameState.SmallGame, PSPDM.gameState);
 			Harness.Click("DoubleGameUI/Content/PukerList/1/Puker");
+			string card = Text("PukerList/1/Text");
+			// A second card tapped while the first turns over is not taken.
+			Harness.Click("DoubleGameUI/Content/PukerList/2/Puker");
 			Harness.Wait(1.5f);
-			bool higher = int.Parse(Text("PukerList/1/Text")) > int.Parse(Text("DoubleGameUI/Content/Number"));
+			Assert.Equal(card, Text("PukerList/1/Text"));
+			bool higher = int.Parse(card) > int.Parse(Text("DoubleGameUI/Content/Number"));
 			Assert.Equal(higher, Harness.Find("DoubleGameUI/Content/WinHou") != null);
 			Harness.Click(higher ? "WinHou/TakeIn" : "LostUI/Content/Cancel");
 			Harness.Wait(2);
