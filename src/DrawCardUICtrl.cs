@@ -177,7 +177,7 @@ public class DrawCardUICtrl : MonoBehaviour
         float[] rewardProbality = _rewardProbality[_nowTryPlayTimes];
         int index = CommonTools.RandomGetIndexByProbability(rewardProbality);
 
-        return Random.Range(_rewardBetTimes[_nowTryPlayTimes], _rewardBetTimes[_nowTryPlayTimes + 1]) * PriteSlotPlayerDataMannager.perBit * PriteSlotPlayerDataMannager.perBitTimes;
+        return Random.Range(_rewardBetTimes[index], _rewardBetTimes[index + 1]) * PriteSlotPlayerDataMannager.perBit * PriteSlotPlayerDataMannager.perBitTimes;
     }
 
     private void OnClickTakeIn()

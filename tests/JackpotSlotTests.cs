@@ -113,7 +113,7 @@ public class JackpotSlotTests
 			Assert.NotNull(Harness.Find("BottomUI/Content/FreeSpin"));
 			int coins = PlayerGlobalData.PlayerCoinCount;
 			int spins = PriteSlotPlayerDataMannager.playerNowSpinTime;
-			Harness.Wait(10);
+			Harness.Wait(9);
 			Assert.True(PriteSlotPlayerDataMannager.playerNowSpinTime > spins);
 			Assert.True(PlayerGlobalData.PlayerCoinCount >= coins);
 		});
@@ -253,7 +253,8 @@ public class JackpotSlotTests
 			AndroidActivity.Paid = true;
 			SingleObject<UIManager>.instance.OpenUI(UIType.DrawCardUI);
 			int totalBet = PriteSlotPlayerDataMannager.perBit * PriteSlotPlayerDataMannager.perBitTimes;
-			int[] bands = { 3, 7, 11, 31, 60 };
+			// Draws 1-4 pay from the bands of their row of the draw table (3-7-11-31-60-100 times).
+			int[] low = { 3, 7, 11, 11 }, high = { 31, 60, 100, 100 };
 			int sum = 0;
 			for (int draw = 0; draw < 5; draw++)
 			{
@@ -264,7 +265,7 @@ public class JackpotSlotTests
 				int pick = int.Parse(TextOf("CardList/" + (draw + 1) + "/Gold/Count"));
 				if (draw < 4)
 				{
-					Assert.InRange(pick, totalBet * bands[draw], totalBet * bands[draw + 1] - 1);
+					Assert.InRange(pick, totalBet * low[draw], totalBet * high[draw] - 1);
 					Harness.Click("DrawCardUI/Content/TryAgain");
 				}
 				else
