@@ -65,9 +65,9 @@ public class DrawChartLine : MonoBehaviour
 
         addValue = maxValue - minValue;
 
-        // Example: a world width of 10, width 0.8 and 4 points give 10 * 0.8 * (0.8 / 4) = 1.6, so
-        // the points sit at offsets 0, 1.6, 3.2 and 4.8.
-        float xStartItem = m_WorldMaxWidth * width * (width / datas.Count); //每个数据点之间的横向间距
+        // Example: a world width of 10, width 0.8 and 4 points give 10 * (0.8 / 4) = 2, so
+        // the points sit at offsets 0, 2, 4 and 6.
+        float xStartItem = m_WorldMaxWidth * (width / datas.Count); //每个数据点之间的横向间距
         // The left margin is half the unused width. For width 10 and width ratio 0.8 it is 1 unit
         // from the left edge.
         float xStartPos = m_WorldMinPos.x + m_WorldMaxWidth * (1f - width) * 0.5f;
