@@ -135,19 +135,19 @@ public class FixCountScollPro : FixCountScorll {
 		{
 			return;
 		}
-		if (m_AllChildItems == null || m_AllChildItems.Count < 1)
+		if (m_AllChildItems == null || m_AllChildItems.Count < 1 || step == 0)
 		{
 			return;
 		}
 
 		// Each step gets an equal share of the time; for example, step 3 over 0.6 seconds gives
 		// 0.2 seconds per step.
-		_movePerStepUseTime = time/step;
+		_movePerStepUseTime = time/Mathf.Abs(step);
 		_useTime = 0;            
 
 		_isMove = true;
 
-		_moveStep = step;
+		_moveStep = Mathf.Abs(step);
 		// A positive step sets the flag in horizontal mode but clears it in vertical mode, and
 		// DoPreFrameMove only animates vertical columns with the flag cleared.
 		if (aspect == FixCountScorllAspect.horizontal)
