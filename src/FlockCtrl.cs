@@ -121,6 +121,11 @@ public class FlockCtrl : MonoBehaviour {
     {
         // Example with 4 waypoints: the targets run 1, 2, 3, then index 4 turns into 2 and runs
         // backwards 2, 1, 0. Then index -1 turns into 1 and runs forward again.
+        if (_nowPosIndex >= targetPoss.Length && moveType == MoveType.Once)
+        {
+            return;
+        }
+
         if (_nowPosIndex == targetPoss.Length && moveType == MoveType.Loop)
         {
             _nowPosIndex = targetPoss.Length - 2;
@@ -129,7 +134,7 @@ public class FlockCtrl : MonoBehaviour {
 
         if (_nowPosIndex < 0)
         {
-            _nowPosIndex = 1;
+            _nowPosIndex = targetPoss.Length > 1 ? 1 : 0;
             _moveIndexState = 0;
         }
 
@@ -163,7 +168,7 @@ public class FlockCtrl : MonoBehaviour {
         }
 
         //从第1个目标位置开始
-        _nowPosIndex = 1;
+        _nowPosIndex = targetPoss.Length > 1 ? 1 : 0;
 
         //让头 向目标位置移动
         _head.ChangeTarget(targetPoss[_nowPosIndex],
