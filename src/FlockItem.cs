@@ -57,7 +57,7 @@ public class FlockItem : MonoBehaviour {
 		// Example: 0.3 away, speed 5 and dt 0.1 give 0.09 - 0.25 < 0. The fish then stops without
 		// snapping to the target, and the test fires every frame until the target changes.
 		if(isCheckArriedTarget && ((target-transform.localPosition).sqrMagnitude - 
-            (speed*Time.deltaTime).sqrMagnitude < 0)){  //和当前轨迹比，离目标越近则 sqrMagnitude 越小
+            (speed*Time.deltaTime).sqrMagnitude <= 0)){  //和当前轨迹比，离目标越近则 sqrMagnitude 越小
 
 			if (onArrivedTarget != null) {
 				onArrivedTarget (this);
@@ -157,6 +157,7 @@ public class FlockItem : MonoBehaviour {
         if (headItem == null) {
             return;
         }
+        RemoveListen();
         head = headItem;
 
         //改变状态的 反应时间 为 从 现在的头位置的向量 - 鱼自身位置的向量 的无符号长度 得除 2
