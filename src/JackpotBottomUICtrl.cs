@@ -335,7 +335,10 @@ public class JackpotBottomUICtrl : MonoBehaviour
 
     public void SetMaxBet()
     {
-        m_NowPerBetLevel = PriteSlotPlayerDataMannager.GetYaZhuBetLevel(Mathf.FloorToInt((float)(PlayerGlobalData.PlayerCoinCount / 30)));
+        if (PriteSlotPlayerDataMannager.slotsPayOutType == GamePayOutType.Diamon)
+            m_NowPerBetLevel = PriteSlotPlayerDataMannager.GetYaZhuBetLevel(Mathf.FloorToInt(PlayerGlobalData.PlayerDiamonCount * PriteSlotPlayerDataMannager.coinToDiamonTimes / 30f));
+        else
+            m_NowPerBetLevel = PriteSlotPlayerDataMannager.GetYaZhuBetLevel(Mathf.FloorToInt((float)(PlayerGlobalData.PlayerCoinCount / 30)));
         UpdateUI();
     }
 
