@@ -267,7 +267,6 @@ public class JackpotToolUiCtrl : MonoBehaviour
     private void OnClickAutoSpinButton(int index)
     {
         SingleObject<SoundManager>.instance.PlayPrivateSlotsSound(SoundType.slots_click_sound);
-        SingleObject<SoundManager>.instance.PlayPrivateSlotsSound(SoundType.slots_click_sound);
         if (index < 4)
         {
             JackpotSlotsMachineCtrl.instance.StartAutoSpin(m_AutoSpinTimes[index]);
@@ -302,6 +301,7 @@ public class JackpotToolUiCtrl : MonoBehaviour
         SingleObject<SchudleManger>.instance.Schudle(() =>
         {
             m_OpenBigBoxContent.Find("OpenBox").GetComponent<Button>().interactable = true;
+            m_OpenBigBoxContent.Find("BackToGame").GetComponent<Button>().interactable = true;
             ColorAnimation.OnlyCanvasGroup(m_OpenBigBoxContent.gameObject, 1f, PlayerGlobalData.openUIUseTime);
             int minCost = (Mathf.FloorToInt((PriteSlotPlayerDataMannager.perBit * PriteSlotPlayerDataMannager.perBitTimes) / 500f));
             if (m_OpenBigBoxUseDiamonCount < minCost)
@@ -341,6 +341,7 @@ public class JackpotToolUiCtrl : MonoBehaviour
         }
         SingleObject<SoundManager>.instance.PlayPrivateSlotsSound(SoundType.slots_chest_open);
         m_OpenBigBoxContent.Find("OpenBox").GetComponent<Button>().interactable = false;
+        m_OpenBigBoxContent.Find("BackToGame").GetComponent<Button>().interactable = false;
         PlayerGlobalData.PlayerDiamonCount -= m_OpenBigBoxUseDiamonCount;
         TopBarCtrl.instance.InitTopBarData();
         int getCoin = PriteSlotPlayerDataMannager.perBit * PriteSlotPlayerDataMannager.perBitTimes * 2;
