@@ -93,6 +93,7 @@ public class LerpNumber : MonoBehaviour {
     public static void Lerp(GameObject obj, float start, float end, float time, UnityAction<float> callback, LoopType type = LoopType.None)
     {
         LerpNumber ln = AddConpment(obj, start, end, time, callback, type);
+        ln.intCallback = null;
     }
 
 
@@ -107,6 +108,7 @@ public class LerpNumber : MonoBehaviour {
         ln.m_Start = start;
         ln.m_End = end;
         ln.m_UseTime = time;
+        ln.m_StartTime = Time.time;
 
         ln.floatCallback = callback;
         ln.m_Type = type;
