@@ -43,6 +43,11 @@ public class MessageBoxCtrl : MonoBehaviour
     /// </summary>
     private int _type = 1;
 
+    /// <summary>
+    /// Set once a button has answered, so later taps during the close animation are ignored.
+    /// </summary>
+    private bool _closing;
+
 
     private void Awake()
     {
@@ -92,6 +97,10 @@ public class MessageBoxCtrl : MonoBehaviour
 
     private void OnClickYes()
     {
+        if (_closing)
+        {
+            return;
+        }
         if (_callback != null)
         {
             _callback(true);
@@ -101,6 +110,10 @@ public class MessageBoxCtrl : MonoBehaviour
 
     private void OnClickNo()
     {
+        if (_closing)
+        {
+            return;
+        }
         if(_callback!=null)
         {
             _callback(false);
@@ -113,6 +126,10 @@ public class MessageBoxCtrl : MonoBehaviour
     /// </summary>
     private void OnClickOk()
     {
+        if (_closing)
+        {
+            return;
+        }
         if (_callback != null)
         {
             _callback(true);
@@ -122,6 +139,7 @@ public class MessageBoxCtrl : MonoBehaviour
 
     private void CloseUI()
     {
+        _closing = true;
         iTween.LinerScaleTo(_objContent.gameObject, Vector3.zero, 0.3f);
         // The close waits 0.3 seconds to match the shrink animation.
         SingleObject<SchudleManger>.instance.MustExecuteSchudle(delegate() 
