@@ -44,7 +44,7 @@ public class MoveByPath : MonoBehaviour
             return;
         }
 
-        if ((_nowTarget - obj.localPosition).sqrMagnitude - (_nowSpeed.sqrMagnitude * Time.deltaTime) < 0)
+        if ((_nowTarget - obj.localPosition).sqrMagnitude - (_nowSpeed * Time.deltaTime).sqrMagnitude <= 0)
         {
             // Nothing snaps obj to the target: the next leg starts from wherever obj stopped.
             OnArrivedTarget();
@@ -82,7 +82,7 @@ public class MoveByPath : MonoBehaviour
 
         if (_nowPosIndex < 0)
         {
-            _nowPosIndex = 1;
+            _nowPosIndex = path.Length > 1 ? 1 : 0;
             _moveIndexState = 0;
         }
 
