@@ -17,7 +17,7 @@ public class Pirate3RewardClat : RewardClat
     {
         base.CreateItemFinsh();
         var checkItems = RewardItem.CheckRewardItems(GetItemTypeMap(m_AllLines));
-        if (checkItems.Count < 0)
+        if (checkItems.Count == 0 && !_isCenterWild)
         {
             return;
         }
