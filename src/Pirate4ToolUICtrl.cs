@@ -5,6 +5,7 @@ public class Pirate4ToolUICtrl : ToolUiCtrl{
     private Text _bigWinTipText;
     private GameObject _bigWinTimeTip;
     private Vector3 _BigTipWinOldPos = Vector3.zero;
+    private bool _bigTipWinOldPosSaved = false;
 
     protected override void MyAwake() {
         base.MyAwake();
@@ -16,7 +17,10 @@ public class Pirate4ToolUICtrl : ToolUiCtrl{
         _bigWinTipText = _bigWinTimeTip.transform.Find("FreeTip/Text").GetComponent<Text>();
         _bigWinTipText.text = "big win " + times.ToString("f1")+" s";
         var freeTip = _bigWinTimeTip.transform.Find("FreeTip").gameObject;
-        _BigTipWinOldPos = freeTip.transform.position;
+        if (!_bigTipWinOldPosSaved) {
+            _BigTipWinOldPos = freeTip.transform.position;
+            _bigTipWinOldPosSaved = true;
+        }
         iTween.LinerMoveTo(freeTip, _bigWinTimeTip.transform.position, 0.5f);
     }
 
