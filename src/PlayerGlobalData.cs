@@ -416,10 +416,11 @@ public class PlayerGlobalData : MonoBehaviour
     {
         return string.Empty;
     }
-    string text = data.ToString();
+    string text = data.ToString(System.Globalization.CultureInfo.InvariantCulture);
 	// Keeps the text from the decimal point on, then cuts it or pads it with zeros to count
 	// digits: 12.5 with count 2 becomes ".5" and then ".50".
-	text = text.Substring(text.IndexOf('.'));
+	int pointIndex = text.IndexOf('.');
+	text = pointIndex < 0 ? "." : text.Substring(pointIndex);
     if (text.Length >= count + 1)
     {
         return  text.Substring(0, count + 1);
