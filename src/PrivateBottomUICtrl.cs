@@ -238,7 +238,7 @@ public class PrivateBottomUICtrl : MonoBehaviour
         if (PriteSlotPlayerDataMannager.slotsPayOutType == GamePayOutType.Coin)
         {
             m_PerBetText.text = PlayerGlobalData.GetMonoyString(PriteSlotPlayerDataMannager.perBit);
-            m_TotalBetText.text = PlayerGlobalData.GetMonoyString(PriteSlotPlayerDataMannager.perBit * 30);
+            m_TotalBetText.text = PlayerGlobalData.GetMonoyString(PriteSlotPlayerDataMannager.perBit * PriteSlotPlayerDataMannager.perBitTimes);
         }
 
         if (PriteSlotPlayerDataMannager.gameOpretionSate == GameOpretionState.BaseSpin)//当基本转动游戏时
@@ -316,6 +316,10 @@ public class PrivateBottomUICtrl : MonoBehaviour
     public void SetMaxBet()
     {
         m_NowPerBetLevel = PriteSlotPlayerDataMannager.GetYaZhuBetLevel(Mathf.FloorToInt(PlayerGlobalData.PlayerCoinCount / 30));
+        if (PriteSlotPlayerDataMannager.slotsPayOutType == GamePayOutType.Diamon)
+        {
+            m_NowPerBetLevel = PriteSlotPlayerDataMannager.GetYaZhuBetLevel(Mathf.FloorToInt(PlayerGlobalData.PlayerDiamonCount * PriteSlotPlayerDataMannager.coinToDiamonTimes / 30));
+        }
         UpdateUI();
     }
 
