@@ -296,6 +296,7 @@ public class PrivateToolsUICtrl : MonoBehaviour {
     /// </summary>
     public void HidenBoundPool()
     {
+        m_ClickBoundsShowClick = 0;
         iTween.MoveTo(m_BoundPoolContent.gameObject, m_BoundPoolHidPos.position, showToolsUiUseTime);
     }
 
@@ -372,6 +373,7 @@ public class PrivateToolsUICtrl : MonoBehaviour {
     /// </summary>
     public void HidenMap()
     {
+        m_ClickMapShowClick = 0;
         iTween.MoveTo(m_MapContent.gameObject, m_MapHidPos.position, showToolsUiUseTime);
     }
 
@@ -402,7 +404,6 @@ public class PrivateToolsUICtrl : MonoBehaviour {
 
     private void OnClickAutoSpinButton(int index)
     {
-        SingleObject<SoundManager>.instance.PlayPrivateSlotsSound(SoundType.slots_click_sound);
         SingleObject<SoundManager>.instance.PlayPrivateSlotsSound(SoundType.slots_click_sound);
         if (index<4)
         {
@@ -452,6 +453,7 @@ public class PrivateToolsUICtrl : MonoBehaviour {
         SingleObject<SchudleManger>.instance.Schudle(() => 
         {
             m_OpenBigBoxContent.Find("OpenBox").GetComponent<Button>().interactable = true;
+            m_OpenBigBoxContent.Find("BackToGame").GetComponent<Button>().interactable = true;
             ColorAnimation.OnlyCanvasGroup(m_OpenBigBoxContent.gameObject, 1, PlayerGlobalData.openUIUseTime);
             //计算打开按钮所需钻石数量
             int v = Mathf.FloorToInt(PriteSlotPlayerDataMannager.perBit * PriteSlotPlayerDataMannager.perBitTimes/200f);
@@ -493,6 +495,7 @@ public class PrivateToolsUICtrl : MonoBehaviour {
         }
         SingleObject<SoundManager>.instance.PlayPrivateSlotsSound(SoundType.slots_chest_open);
         m_OpenBigBoxContent.Find("OpenBox").GetComponent<Button>().interactable = false;
+        m_OpenBigBoxContent.Find("BackToGame").GetComponent<Button>().interactable = false;
         PlayerGlobalData.PlayerDiamonCount -= m_OpenBigBoxUseDiamonCount;
         TopBarCtrl.instance.InitTopBarData();
         int getCoin = PriteSlotPlayerDataMannager.perBit * PriteSlotPlayerDataMannager.perBitTimes*2;

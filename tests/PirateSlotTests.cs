@@ -297,16 +297,21 @@ public class PirateSlotTests
 		{
 			OpenPirate(100000, 50);
 			SetReels(SlotItemType.Icon1, SlotItemType.GoldBox);
+			PSPDM.slotsMachineState = SlotsMachineState.Free;
+			PSPDM.slotFreeSpinTime = 5;
 			int coins = PlayerGlobalData.PlayerCoinCount;
 			CallMachine("CheckCanRewardAndDoThing");
 			Harness.Wait(2);
 			Assert.Equal("15", Text("OpenBigBox/Content/OpenBox/UseDiamonCount"));
 			Harness.Click("OpenBigBox/Content/OpenBox");
+			// Back while the box opens does not leave it a second time.
+			Harness.Click("OpenBigBox/Content/BackToGame");
 			Assert.Equal(35f, PlayerGlobalData.PlayerDiamonCount);
 			Harness.Wait(5);
 			Assert.Equal(coins + 6000, PlayerGlobalData.PlayerCoinCount);
 			Assert.Null(Harness.Find("ToolsUI/OpenBigBox"));
 			Assert.Equal(GameState.Idle, PSPDM.gameState);
+			Assert.Equal(4, PSPDM.slotFreeSpinTime);
 		});
 	}
 
