@@ -176,7 +176,7 @@ public class RewardClat{
 		}
 
 		if (nowWinTimes < PriteSlotPlayerDataMannager.perBitTimes) {
-			maxIconTypeCount = Mathf.CeilToInt (nowWinTimes / 10);
+			maxIconTypeCount = Mathf.CeilToInt (nowWinTimes / 10f);
 		}
 
 		if (maxIconTypeCount < 1) {
@@ -211,10 +211,10 @@ public class RewardClat{
 
 		if(nowWinTimes <PriteSlotPlayerDataMannager.perBitTimes)
 		{
-			lineCount = Mathf.CeilToInt (nowWinTimes / 10) +IconTypeCount;
+			lineCount = Mathf.CeilToInt (nowWinTimes / 10f) +IconTypeCount;
 		}
 		if ((nowWinTimes / lineCount)>50) {//不能让线路图标过多
-			lineCount = Mathf.CeilToInt (nowWinTimes / 50) +IconTypeCount;
+			lineCount = Mathf.CeilToInt (nowWinTimes / 50f) +IconTypeCount;
 		}
 
 		return lineCount;
@@ -226,7 +226,7 @@ public class RewardClat{
 		for (int i = 0; i < PriteSlotPlayerDataMannager.randomPresentSlotItemTypeCount; i++) {
 			canuseIconTypes.Add ((SlotItemType)i);
 		}
-		int average = Mathf.CeilToInt (nowWinTimes / lineCount);
+		int average = Mathf.CeilToInt ((float)nowWinTimes / lineCount);
 		List<SlotItemType> nowUseSlotItemTypes = GetNowIconTypesByAverage (average,count,canuseIconTypes);
 
 		return nowUseSlotItemTypes;

@@ -150,7 +150,8 @@ public class HostTests
 			Assert.Equal("次数：" + PriteSlotPlayerDataMannager.playerNowSpinTime, Harness.Find("TestUI/Content/RunTimes").GetComponent<Text>().text);
 			Harness.Click("TestUI/Content/Start");
 			Harness.Wait(1);
-			Assert.InRange(PriteSlotPlayerDataMannager.playerNowSpinTime, 1, 31);
+			// A new run counts from 1, one spin at the click and one a frame after it.
+			Assert.InRange(PriteSlotPlayerDataMannager.playerNowSpinTime, 1, 32);
 		});
 	}
 }

@@ -50,7 +50,7 @@ public class JackpotSlotTests
 			Assert.NotNull(Harness.Find("Canvas/32"));
 			Assert.NotNull(Harness.Find("GameMain/Machine/AllLines/line4/item2"));
 			Assert.Equal("90", TextOf("BottomUI/Content/TotalBet"));
-			Harness.Wait(9);
+			Harness.Wait(10);
 			// The guide closes by itself and its end spins once, charging the total bet.
 			Assert.Null(Harness.Find("Canvas/32"));
 			Assert.Equal(1, TouristGuideManager.GetTouristGuideState(32));

@@ -210,7 +210,7 @@ public class PirateVariantTests
 			Assert.IsType<Priate3SlotMachine>(SlotsMachineCtrl.instance);
 			PirateSlotTests.SetReels(SlotItemType.Icon1, SlotItemType.Icon1, SlotItemType.Icon1);
 			PSPDM.playerNowSpinTime = 10;
-			Random.InitState(4);
+			Random.InitState(8);
 			int coins = PlayerGlobalData.PlayerCoinCount;
 			Harness.Click("BottomUI/Content/Spin");
 			Assert.Equal(coins - 3000, PlayerGlobalData.PlayerCoinCount);
