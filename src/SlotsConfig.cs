@@ -210,7 +210,7 @@ public class SlotsConfig
                 ret = 0.5f;
                 break;
             case SystemWinState.Win:
-                ret = slotSystemWinCount * 1f / s_Outlevel[3];
+                ret = slotSystemWinCount * 1f / s_Outlevel[4];
                 ret = 0.5f * (1 + ret);
                 break;
             case SystemWinState.BigWin:
