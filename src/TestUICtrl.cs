@@ -48,9 +48,13 @@ public class TestUICtrl : MonoBehaviour
         {
             return;
         }
-        // Only empty input is rejected before parsing. The value becomes the simulation's starting
+        // Empty or non-integer input is rejected. The value becomes the simulation's starting
         // coins, and 1000 is passed as the second argument.
-        int c = int.Parse(_startCoin.text);
+        int c;
+        if (!int.TryParse(_startCoin.text, out c))
+        {
+            return;
+        }
         // A click while a simulation is already running does nothing.
         if (SlotsMachineCtrl.instance.testIsRunIng)
         {
