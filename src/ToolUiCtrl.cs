@@ -26,6 +26,7 @@ public class ToolUiCtrl : MonoBehaviour {
     Text m_OpenBoxAddText;
     Transform m_OpenBigBoxIcon;
     float m_OpenBoxUseTime = 1f;
+    bool m_OpenBigBoxClosing = false;
 
     Transform m_FlyCoin;
     GameObject m_FlyCoinTemp;
@@ -294,7 +295,6 @@ public class ToolUiCtrl : MonoBehaviour {
     private void OnClickAutoSpinButton(int index)
     {
         SingleObject<SoundManager>.instance.PlayPrivateSlotsSound(SoundType.slots_click_sound);
-        SingleObject<SoundManager>.instance.PlayPrivateSlotsSound(SoundType.slots_click_sound);
         if (index < 4)
         {
             SlotsMachineCtrl.instance.StartAutoSpin(m_AutoSpinTimes[index]);
@@ -317,6 +317,7 @@ public class ToolUiCtrl : MonoBehaviour {
     public void ShowOpenBigBox(Vector3 startPos)
     {
         m_OpenBigBoxUseDiamonCount = m_OpenBigBoxUseMinDiamonCount;
+        m_OpenBigBoxClosing = false;
         m_OpenBigBox.gameObject.SetActive(true);
         m_OpenBigBoxContent.GetComponent<CanvasGroup>().alpha = 0;
         m_OpenBigBoxIcon.gameObject.SetActive(true);
@@ -340,6 +341,11 @@ public class ToolUiCtrl : MonoBehaviour {
 
     private void OnClickOpenBigBoxBackGame()
     {
+        if (m_OpenBigBoxClosing)
+        {
+            return;
+        }
+        m_OpenBigBoxClosing = true;
         SingleObject<SoundManager>.instance.PlayPrivateSlotsSound(SoundType.slots_back_game);
         ColorAnimation.OnlyCanvasGroup(m_OpenBigBoxContent.gameObject, 0, PlayerGlobalData.openUIUseTime);
         if (m_OpenBigBoxIcon.gameObject.activeSelf)
