@@ -62,6 +62,7 @@ public class VideoPukerDataMannager
     }
     private static int [] oldSpecil = null;
     private static int lastLevel = 0;
+    private static int lastConfigIndex = -1;
     /// <summary>
     /// 通过当前押注得到几倍
     /// </summary>
@@ -123,7 +124,7 @@ public class VideoPukerDataMannager
     {
         get
         {
-            if (lastLevel == PlayerGlobalData.GetGameIndex() && oldSpecil !=null)
+            if (lastLevel == PlayerGlobalData.GetGameIndex() && lastConfigIndex == GetLevelConfigIndexByPlayType() && oldSpecil !=null)
             {
                 return oldSpecil;
             }
@@ -143,6 +144,7 @@ public class VideoPukerDataMannager
             }
 
             lastLevel = PlayerGlobalData.GetGameIndex() ;
+            lastConfigIndex = GetLevelConfigIndexByPlayType();
             oldSpecil = locNormal;
 
             return oldSpecil;

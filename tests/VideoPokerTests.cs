@@ -235,6 +235,23 @@ public class VideoPokerTests
 		});
 	}
 
+	[Fact]
+	public void OneHandAfterMultiHandOnTheSameGameIndexPaysItsOwnFiveCoinTable()
+	{
+		Harness.Run(() =>
+		{
+			Harness.EditLevelData(data => data.Replace("GameMain/11\", \"gameindex\": 1", "GameMain/11\", \"gameindex\": 2").Replace("GameMain/9\", \"gameindex\": 1", "GameMain/9\", \"gameindex\": 2"));
+			Harness.StartGame(() => { PlayerPrefs.SetInt("PlayerCurrentLevel", 4); PlayerPrefs.SetInt("TouristGuideState3", 1); PlayerPrefs.SetInt("TouristGuideState5", 1); });
+			Harness.Click("Page(Clone)/7");
+			Harness.Wait(1);
+			Harness.Click("Tool/Home");
+			Harness.Wait(3);
+			Harness.Click("Page(Clone)/6");
+			Harness.Wait(1);
+			Assert.Equal("4000", Text("Head/Gird/Column(Clone)#5/Pay(Clone)"));
+		});
+	}
+
 	static void SkipGuides()
 	{
 		PlayerPrefs.SetInt("TouristGuideState1", 1);
