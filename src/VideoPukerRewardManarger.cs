@@ -742,7 +742,7 @@ public class VideoPukerRewardManarger
         if (times == 7)    //三条
         {
             int max = GetMaxSmameCountPuker(pukers);
-            if (max.GetPukerIndex() == 1 || max.GetPukerIndex() <= 8)
+            if (max.GetPukerIndex() == 1 || max.GetPukerIndex() == 8)
             {
                 return 9;
             }
@@ -800,7 +800,7 @@ public class VideoPukerRewardManarger
     private int GetTimeBuyPlayType20(int[] pukers)
     {
         int times = GetTimeBuyPlayType3(pukers);
-        if (times == 1)
+        if (times <= 1)
         {
             return 0;
         }
