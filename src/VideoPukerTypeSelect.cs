@@ -172,11 +172,6 @@ public class VideoPukerTypeSelect : MonoBehaviour, ITouristGuide
                 OnLevelClick(temp);
             });
 
-            tempPage.obj.transform.GetChild(i).GetComponent<Button>().onClick.AddListener(() =>
-            {
-                OnLevelClick(temp);
-            });
-
         }
 
     }
