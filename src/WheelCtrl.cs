@@ -83,6 +83,9 @@ public class WheelCtrl : MonoBehaviour
 		{
 			targetname = "Ice";
 		}
+		string othername = targetname == "Ice" ? "Fire" : "Ice";
+		_background.Find(othername).gameObject.SetActive(false);
+		_wheelBackground.Find(othername).gameObject.SetActive(false);
 		_background.Find(targetname).gameObject.SetActive(true);
 		_wheelBackground.Find(targetname).gameObject.SetActive(true);
 	}
