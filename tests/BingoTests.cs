@@ -1,4 +1,4 @@
-// Bingo Time (jobs J47-J50, J52, J53 and the bingo guides), and the rules they rest on: the 13
+// Bingo Time (its bet screen, game, summary, shop and guides), and the rules they rest on: the 13
 // shapes, the wrong-daub penalty, the diamond charge and its refusal, the summary's gem count.
 using System.Collections.Generic;
 using BingoTime;

@@ -1,4 +1,4 @@
-// The classic slot machines (jobs J36-J43, their pay tables J30, the classic guide and the way
+// The classic slot machines (variants 1-8, their pay tables, the classic guide and the way
 // back to the lobby), and the rules they rest on: rows matched against GameData/ClassSlotConfig,
 // each variant's trigger and pay, the CS7 diamond-point bands.
 using System;

@@ -1,4 +1,4 @@
-// Code the engine or the editor calls (J63), decorative motion (J62) and the slot simulation (J61).
+// Code the engine or the editor calls, decorative motion and the slot simulation.
 using TapjoyUnity.Internal;
 using UnityEditor;
 using UnityEngine;

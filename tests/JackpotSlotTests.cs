@@ -1,4 +1,4 @@
-// The jackpot slot machine (jobs J44-J46, J04 from it): spins, bets, auto spin, the way home, the
+// The jackpot slot machine: spins, bets, auto spin, the way home, the
 // red/black ladder bonus and the draw-card bonus, and the rules they rest on.
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// The lobby's screens (jobs J05-J13, J15-J18): top bar, name, head picture, settings, shop,
+// The lobby's screens: top bar, name, head picture, settings, shop,
 // earn-chips tip, rewards, rating, message boxes, more games, level up.
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// The start, the lobby and quitting (jobs J01-J03, J14), and the rules they rest on.
+// The start, the lobby and quitting, and the rules they rest on.
 using UnityEngine;
 using UnityStandIn;
 using Xunit;

@@ -1,4 +1,4 @@
-// Multi-hand and multi-level video poker (J57, J58), their guides on first play and back to the
+// Multi-hand and multi-level video poker, their guides on first play and back to the
 // lobby, and the rules they rest on: the charge for N hands, held cards reaching every hand, the
 // level climb and the total paid at the end.
 using UnityEngine;

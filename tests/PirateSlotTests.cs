@@ -1,4 +1,4 @@
-// The Pirate slot machine of lobby level 1 (jobs J20-J32, J04 and guide 31), and the rules they rest on.
+// The Pirate slot machine of lobby level 1 (with guide 31 and the way home), and the rules they rest on.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;

@@ -1,4 +1,4 @@
-// The Pirate 2, 3 and 4 slot machines (jobs J33-J35), each opened from lobby level 1 given its
+// The Pirate 2, 3 and 4 slot machines, each opened from lobby level 1 given its
 // game type, and the rules they add: cascade and lamps, held wild centre reel, five lamps.
 using System;
 using System.Reflection;

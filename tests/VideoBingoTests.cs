@@ -1,4 +1,4 @@
-// Video Bingo (job J51 with the bet screen J47 and summary J52, the video-bingo guides 23/24/26),
+// Video Bingo (with its bet screen and summary, the video-bingo guides 23/24/26),
 // and the rules it rests on: the balls chosen ahead for a target bingo count, the call speed levels.
 using System.Collections.Generic;
 using System.Reflection;

@@ -1,5 +1,5 @@
-// One-hand video poker (J54-J56), its type select and lobby scene (J59, J60) with its start tip,
-// settings and rulers, the guides on first play and back to the lobby (J04), and the rules they rest on.
+// One-hand video poker, its type select and lobby scene with its start tip,
+// settings and rulers, the guides on first play and back to the lobby, and the rules they rest on.
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
