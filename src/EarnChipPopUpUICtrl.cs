@@ -40,7 +40,7 @@ public class EarnChipPopUpUICtrl : MonoBehaviour
     private static int m_InstallAppReward = 1000;
 
     /// <summary>
-    /// Set when a store page is opened, so that the next focus change runs one install check.
+    /// Set when a store page is opened, so that the next focus gain runs one install check.
     /// </summary>
     private bool m_NeedCheckAppReward = false;
     /// <summary>
@@ -165,13 +165,14 @@ public class EarnChipPopUpUICtrl : MonoBehaviour
 
     private void OnApplicationFocus(bool focus)
     {
-        // Any focus change consumes the flag, and only a focus gain runs the check.
+        // The focus loss when the store page opens keeps the flag; the next focus gain consumes it
+        // and runs the check.
         if (!m_NeedCheckAppReward)
             return;
 
-        m_NeedCheckAppReward = false;
         if (focus)
         {
+            m_NeedCheckAppReward = false;
             GetInStallRewardAndInit();
         }
     }

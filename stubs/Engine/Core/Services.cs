@@ -83,7 +83,8 @@ namespace UnityEngine
 		public static bool runInBackground { get; set; }
 		public static string persistentDataPath { get { Directory.CreateDirectory(EngineLoop.DataPath); return EngineLoop.DataPath; } }
 		public static void Quit() { EngineLoop.QuitRequested = true; EngineLoop.Write("Application.Quit"); }
-		public static void OpenURL(string url) { EngineLoop.Write("Application.OpenURL " + url); EngineLoop.Focus(false); }
+		// The other app takes the focus once this call has returned, on the next frame, as on a device.
+		public static void OpenURL(string url) { EngineLoop.Write("Application.OpenURL " + url); EngineLoop.NextFrame(() => EngineLoop.Focus(false)); }
 	}
 
 	public static class SleepTimeout
