@@ -287,7 +287,7 @@ public class PlayerGlobalData : MonoBehaviour
 			} else if (PlayerCurrentLevel.IsBetween(4, 9)) {
 				return 200;
 			} else if (PlayerCurrentLevel.IsBetween(10, 19)) {
-				return 30;
+				return 300;
 			} else {
 				return 500;
 			}

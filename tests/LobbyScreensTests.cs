@@ -341,7 +341,7 @@ public class LobbyScreensTests
 		{
 			Harness.StartGame(seconds: 0f);
 			int[] levels = { 1, 2, 3, 4, 9, 10, 19, 20 };
-			int[] needs = { 10, 20, 100, 200, 200, 30, 30, 500 };
+			int[] needs = { 10, 20, 100, 200, 200, 300, 300, 500 };
 			for (int i = 0; i < levels.Length; i++)
 			{
 				PlayerGlobalData.PlayerCurrentLevel = levels[i];
