@@ -73,10 +73,10 @@ public class Pirate2RewardClat : RewardClat{
     #region ReScroll
     public override void ReScorllReset() {
         ReSetMasks(0);
-        ReSetStep();
         ReSetNowStep();
         List<RewardItem> ri = RewardItem.CheckRewardItems(GetItemTypeMap(m_AllLines));
         MarkRwardItem(ri);
+        ReSetStep();
         CreateReScrollItem(GetIsReWin());
     }
 
